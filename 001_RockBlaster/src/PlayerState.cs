@@ -1,0 +1,23 @@
+namespace RockBlaster
+{
+    /// <summary>
+    /// Defines all the valid states for the player object.
+    /// </summary>
+    public enum PlayerState
+    {
+        /// <summary>
+        /// The player is alive
+        /// </summary>
+        ALIVE,
+
+        /// <summary>
+        /// The player is dead
+        /// </summary>
+        DEAD,
+ 
+        /// <summary>
+        /// The player is in hyperspace
+        /// </summary>
+        HYPERSPACE
+    }
+}
