@@ -107,7 +107,7 @@ namespace XELibrary
     public DisplayMode FindBestDisplayModeForResolution(int x, int y)
     {
       // FindLast on the sorted list returns the largest mode within the target; if none qualifies
-      // it returns a default DisplayMode with zero size.
+      // it returns null.
       return availableDisplayModes.FindLast(new DisplayModeResolutionPredicate(x, y).ResolutionIsLessThanOrEqualToTarget);
     }
 
@@ -117,7 +117,6 @@ namespace XELibrary
       {
         if (availableDisplayModes[i].Width == width)
           if (availableDisplayModes[i].Height == height)
-            if (availableDisplayModes[i].RefreshRate == refreshRate)
               if (availableDisplayModes[i].Format == surfaceFormat)
                 return availableDisplayModes[i];
       }
@@ -153,7 +152,6 @@ namespace XELibrary
       {
         if (availableDisplayModes[i].Width == displayMode.Width)
           if (availableDisplayModes[i].Height == displayMode.Height)
-            if (availableDisplayModes[i].RefreshRate == displayMode.RefreshRate)
               if (availableDisplayModes[i].Format == displayMode.Format)
                 if (availableDisplayModes[i].AspectRatio == displayMode.AspectRatio)
                   return i;

@@ -322,7 +322,7 @@ namespace XELibrary.ScreenManager
             // Alpha is cast to byte, so in the default unchecked context values outside 0-255
             // wrap; for example, 256 gives 0.
             spriteBatch.Draw(blankTexture, new Rectangle(0, 0, viewport.Width, viewport.Height),
-                             new Color(0, 0, 0, (byte)alpha));
+                             new Color((byte)0, (byte)0, (byte)0, (byte)alpha));
 
             spriteBatch.End();
         }
