@@ -24,7 +24,6 @@ namespace RockBlaster
 
         private IndexBuffer indexBuffer;
         private VertexBuffer vertexBuffer;
-        private VertexDeclaration vertexDeclaration;
         private BasicEffect effect;
 
         public BackgroundPlane(Texture2D texture, Vector3[] planeVertices)
@@ -48,25 +47,21 @@ namespace RockBlaster
         /// </summary>
         public void Initialise(GraphicsDevice graphicsDevice)
         {
-            // Size is in bytes: two bytes per 16-bit index, so six indices take 12 bytes.
-            indexBuffer = new IndexBuffer(graphicsDevice, 2 * vertexIndices.Length, BufferUsage.WriteOnly, IndexElementSize.SixteenBits);
+            // Size is in indices, each a 16-bit value.
+            indexBuffer = new IndexBuffer(graphicsDevice, IndexElementSize.SixteenBits, vertexIndices.Length, BufferUsage.WriteOnly);
             indexBuffer.SetData<short>(vertexIndices);
 
-            vertexBuffer = new VertexBuffer(graphicsDevice, VertexPositionTexture.SizeInBytes * vertices.Length, BufferUsage.WriteOnly);
+            vertexBuffer = new VertexBuffer(graphicsDevice, VertexPositionTexture.VertexDeclaration, vertices.Length, BufferUsage.WriteOnly);
             vertexBuffer.SetData<VertexPositionTexture>(vertices);
 
-            vertexDeclaration = new VertexDeclaration(graphicsDevice, VertexPositionTexture.VertexElements);
-
-            effect = new BasicEffect(graphicsDevice, null);
+            effect = new BasicEffect(graphicsDevice);
         }
 
         public void Draw(GraphicsDevice graphicsDevice, Matrix view, Matrix projection)
         {
             // Prep all the buffers.
             graphicsDevice.Indices = indexBuffer;
-            // The stride must match the VertexPositionTexture layout written to the buffer.
-            graphicsDevice.Vertices[0].SetSource(vertexBuffer, 0, VertexPositionTexture.SizeInBytes);
-            graphicsDevice.VertexDeclaration = vertexDeclaration;
+            graphicsDevice.SetVertexBuffer(vertexBuffer);
 
             // Prep the effect.
             effect.World = Matrix.Identity;
@@ -76,11 +71,9 @@ namespace RockBlaster
             effect.Texture = texture;
 
             // Draw the quad.
-            effect.Begin();
-
             foreach (EffectPass pass in effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
+                pass.Apply();
                 // Six vertices are referenced, starting at index 0, and they form two triangles.
                 graphicsDevice.DrawIndexedPrimitives(PrimitiveType.TriangleList,
                         0,
@@ -88,10 +81,7 @@ namespace RockBlaster
                         6,
                         0,
                         2);
-                pass.End();
             }
-
-            effect.End();
         }
     }
 }

@@ -194,11 +194,10 @@ namespace RockBlaster
             }
 
             // BackToFront sorting puts the backdrop at depth 1 behind the shadow, and the text at
-            // depth 0 in front. SaveState restores the device state changed by this batch.
+            // depth 0 in front.
             spriteBatch.Begin(
-                SpriteBlendMode.AlphaBlend,
                 SpriteSortMode.BackToFront,
-                SaveStateMode.SaveState);
+                BlendState.AlphaBlend);
 
             // Draw the backdrop behind the text
             spriteBatch.Draw(
@@ -225,7 +224,7 @@ namespace RockBlaster
                         Utility.GetPixelAlignedFontPositionFor(titleSafeArea,
                                        font,
                                        message,
-                                       TextAnchor.MiddleTop).X;
+                                       TextAnchor.TopCenter).X;
 
                 Vector2 textShadowPosition =
                         Vector2.Add(messageLinesPosition,

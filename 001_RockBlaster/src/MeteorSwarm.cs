@@ -32,9 +32,6 @@ namespace RockBlaster
             //
             this.graphics = new GraphicsDeviceManager(this);
 
-            // Sets the minimum shader profiles the device must support.
-            this.graphics.MinimumPixelShaderProfile = ShaderProfile.PS_2_0;
-            this.graphics.MinimumVertexShaderProfile = ShaderProfile.VS_1_1;
             this.graphics.PreparingDeviceSettings += ConfigureDefaultAdapter;
 
             // Configure the XELibrary with the following optimum

@@ -18,6 +18,11 @@ namespace RockBlaster
         /// <summary>
         /// The player is in hyperspace
         /// </summary>
-        HYPERSPACE
+        HYPERSPACE,
+
+        /// <summary>
+        /// The player is alive with the engine thrusting
+        /// </summary>
+        THRUST_ENGAGED
     }
 }

@@ -31,20 +31,16 @@ namespace RockBlaster.Particles
         /// </summary>
         public static readonly VertexElement[] VertexElements =
         {
-            new VertexElement(0, 0, VertexElementFormat.Vector3,
-                                    VertexElementMethod.Default,
+            new VertexElement(0, VertexElementFormat.Vector3,
                                     VertexElementUsage.Position, 0),
 
-            new VertexElement(0, 12, VertexElementFormat.Vector3,
-                                     VertexElementMethod.Default,
+            new VertexElement(12, VertexElementFormat.Vector3,
                                      VertexElementUsage.Normal, 0),
 
-            new VertexElement(0, 24, VertexElementFormat.Color,
-                                     VertexElementMethod.Default,
+            new VertexElement(24, VertexElementFormat.Color,
                                      VertexElementUsage.Color, 0),
 
-            new VertexElement(0, 28, VertexElementFormat.Single,
-                                     VertexElementMethod.Default,
+            new VertexElement(28, VertexElementFormat.Single,
                                      VertexElementUsage.TextureCoordinate, 0),
         };
     }

@@ -5,9 +5,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
-using RockBlaster.Resources;
 using RockBlaster.Scores;
-using RockBlaster.Storage;
 using XELibrary;
 using XELibrary.ScreenManager;
 using ThraeX.Storage;
@@ -93,10 +91,10 @@ namespace RockBlaster.Screens
             titleAsteroidImage = content.Load<Texture2D>("Textures\\MeteorSwarmTitleAsteroids");
             // Both title images are centred in the title-safe area. Draw later overwrites the text
             // image's Y position every frame, so its centred Y only matters until the first Draw.
-            titleAsteroidImageLocation = XELibrary.Utility.GetTexturePositionFor(this.TitleSafeArea, titleAsteroidImage, TextAnchor.MIDDLE, 1.0f);
+            titleAsteroidImageLocation = XELibrary.Utility.GetTexturePositionFor(this.TitleSafeArea, titleAsteroidImage, TextAnchor.Center, 1.0f);
 
             titleTextImage = content.Load<Texture2D>("Textures\\MeteorSwarmTitleText");
-            titleTextImageLocation = XELibrary.Utility.GetTexturePositionFor(this.TitleSafeArea, titleTextImage, TextAnchor.MIDDLE, 1.0f);
+            titleTextImageLocation = XELibrary.Utility.GetTexturePositionFor(this.TitleSafeArea, titleTextImage, TextAnchor.Center, 1.0f);
 
             // All content strings on this screen become the press-start prompt.
             ReplaceAllContentStringsWith(UIScreenStrings.AttractScreenPressStartToPlay);

@@ -133,9 +133,7 @@ namespace RockBlaster.Screens
             // Set text colour based on transition time.
             gameOverMessageColour = new Color(255, 255, 255, TransitionAlpha);
 
-            // SaveState restores device state afterwards so 3D drawing by other screens is not
-            // disturbed.
-            ScreenManager.SpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.BackToFront, SaveStateMode.SaveState);
+            ScreenManager.SpriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend);
 
             // Display game over message.
             ScreenManager.SpriteBatch.DrawString(

@@ -670,13 +670,11 @@ namespace RockBlaster.Screens
 
             DrawBackdrop(gameTime, spriteBatch);
 
-            // SpriteBatch changes device state. Depth is re-enabled and blending, alpha test and
+            // SpriteBatch changes device state. Depth is re-enabled and blending and
             // wrap sampling are set back before the 3D models are drawn.
-            ScreenManager.Game.GraphicsDevice.RenderState.DepthBufferEnable = true;
-            ScreenManager.Game.GraphicsDevice.RenderState.AlphaBlendEnable = false;
-            ScreenManager.Game.GraphicsDevice.RenderState.AlphaTestEnable = false;
-            ScreenManager.Game.GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-            ScreenManager.Game.GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+            ScreenManager.Game.GraphicsDevice.DepthStencilState = DepthStencilState.Default;
+            ScreenManager.Game.GraphicsDevice.BlendState = BlendState.Opaque;
+            ScreenManager.Game.GraphicsDevice.SamplerStates[0] = SamplerState.LinearWrap;
 
             gameObjectRenderer.CameraProjection = camera.Projection;
             gameObjectRenderer.CameraView = camera.View;
@@ -713,9 +711,7 @@ namespace RockBlaster.Screens
         /// </summary>
         private void DrawBackdrop(GameTime gameTime, SpriteBatch spriteBatch)
         {
-            // SaveState restores the device state when End is called, so the render states set
-            // later in Draw are not left changed by the sprite batch.
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.BackToFront, SaveStateMode.SaveState);
+            spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend);
 
             // A layer depth of 1 with back-to-front sorting keeps the backdrop behind anything
             // else in the batch.
@@ -733,57 +729,57 @@ namespace RockBlaster.Screens
             if (gameRules.UpdateLabelPositions)
             {
                 topLeftHeaderPosition = Utility.GetPixelAlignedFontPositionFor(
-                    titleSafeArea, gameFont, gameRules.TopLeftStatusHeader, TextAnchor.TOP_LEFT);
+                    titleSafeArea, gameFont, gameRules.TopLeftStatusHeader, TextAnchor.TopLeft);
                 // Each shadow is the label position plus a fixed offset, drawn in the shadow
                 // colour.
                 topLeftHeaderShadowPosition = Vector2.Add(topLeftHeaderPosition, GameConstants.TEXT_SHADOW_OFFSET_VECTOR);
 
                 topLeftValuePosition = Utility.GetPixelAlignedFontPositionFor(
-                    titleSafeArea, gameFont, gameRules.TopLeftStatusValue, TextAnchor.TOP_LEFT, fontScaleAmount, 1);
+                    titleSafeArea, gameFont, gameRules.TopLeftStatusValue, TextAnchor.TopLeft, fontScaleAmount, 1);
                 topLeftValueShadowPosition = Vector2.Add(topLeftValuePosition, GameConstants.TEXT_SHADOW_OFFSET_VECTOR);
 
                 topCenterHeaderPosition = Utility.GetPixelAlignedFontPositionFor(
-                    titleSafeArea, gameFont, gameRules.TopCenterStatusHeader, TextAnchor.TOP_CENTER);
+                    titleSafeArea, gameFont, gameRules.TopCenterStatusHeader, TextAnchor.TopCenter);
                 topCenterHeaderShadowPosition = Vector2.Add(topCenterHeaderPosition, GameConstants.TEXT_SHADOW_OFFSET_VECTOR);
 
                 topCenterValuePosition = Utility.GetPixelAlignedFontPositionFor(
-                    titleSafeArea, gameFont, gameRules.TopCenterStatusValue, TextAnchor.TOP_CENTER, fontScaleAmount, 1);
+                    titleSafeArea, gameFont, gameRules.TopCenterStatusValue, TextAnchor.TopCenter, fontScaleAmount, 1);
                 topCenterValueShadowPosition = Vector2.Add(topCenterValuePosition, GameConstants.TEXT_SHADOW_OFFSET_VECTOR);
 
                 topRightHeaderPosition = Utility.GetPixelAlignedFontPositionFor(
-                    titleSafeArea, gameFont, gameRules.TopRightStatusHeader, TextAnchor.TOP_RIGHT);
+                    titleSafeArea, gameFont, gameRules.TopRightStatusHeader, TextAnchor.TopRight);
                 topRightHeaderShadowPosition = Vector2.Add(topRightHeaderPosition, GameConstants.TEXT_SHADOW_OFFSET_VECTOR);
 
                 topRightValuePosition = Utility.GetPixelAlignedFontPositionFor(
-                    titleSafeArea, gameFont, gameRules.TopRightStatusValue, TextAnchor.TOP_RIGHT, fontScaleAmount, 1);
+                    titleSafeArea, gameFont, gameRules.TopRightStatusValue, TextAnchor.TopRight, fontScaleAmount, 1);
                 topRightValueShadowPosition = Vector2.Add(topRightValuePosition, GameConstants.TEXT_SHADOW_OFFSET_VECTOR);
 
                 bottomLeftHeaderPosition = Utility.GetPixelAlignedFontPositionFor(
-                    titleSafeArea, gameFont, gameRules.BottomLeftStatusHeader, TextAnchor.BOTTOM_LEFT);
+                    titleSafeArea, gameFont, gameRules.BottomLeftStatusHeader, TextAnchor.BottomLeft);
                 bottomLeftHeaderShadowPosition = Vector2.Add(bottomLeftHeaderPosition, GameConstants.TEXT_SHADOW_OFFSET_VECTOR);
 
                 bottomLeftValuePosition = Utility.GetPixelAlignedFontPositionFor(
-                    titleSafeArea, gameFont, gameRules.BottomLeftStatusValue, TextAnchor.BOTTOM_LEFT, fontScaleAmount, 1);
+                    titleSafeArea, gameFont, gameRules.BottomLeftStatusValue, TextAnchor.BottomLeft, fontScaleAmount, 1);
                 bottomLeftValueShadowPosition = Vector2.Add(bottomLeftValuePosition, GameConstants.TEXT_SHADOW_OFFSET_VECTOR);
 
                 bottomCenterHeaderPosition = Utility.GetPixelAlignedFontPositionFor(
-                    titleSafeArea, gameFont, gameRules.BottomCenterStatusHeader, TextAnchor.BOTTOM_CENTER);
+                    titleSafeArea, gameFont, gameRules.BottomCenterStatusHeader, TextAnchor.BottomCenter);
                 bottomCenterHeaderShadowPosition = Vector2.Add(bottomCenterHeaderPosition, GameConstants.TEXT_SHADOW_OFFSET_VECTOR);
 
                 bottomCenterValuePosition = Utility.GetPixelAlignedFontPositionFor(
-                    titleSafeArea, gameFont, gameRules.BottomCenterStatusValue, TextAnchor.BOTTOM_CENTER, fontScaleAmount, 1);
+                    titleSafeArea, gameFont, gameRules.BottomCenterStatusValue, TextAnchor.BottomCenter, fontScaleAmount, 1);
                 bottomCenterValueShadowPosition = Vector2.Add(bottomCenterValuePosition, GameConstants.TEXT_SHADOW_OFFSET_VECTOR);
 
                 bottomRightHeaderPosition = Utility.GetPixelAlignedFontPositionFor(
-                    titleSafeArea, gameFont, gameRules.BottomRightStatusHeader, TextAnchor.BOTTOM_RIGHT);
+                    titleSafeArea, gameFont, gameRules.BottomRightStatusHeader, TextAnchor.BottomRight);
                 bottomRightHeaderShadowPosition = Vector2.Add(bottomRightHeaderPosition, GameConstants.TEXT_SHADOW_OFFSET_VECTOR);
 
                 bottomRightValuePosition = Utility.GetPixelAlignedFontPositionFor(
-                    titleSafeArea, gameFont, gameRules.BottomRightStatusValue, TextAnchor.BOTTOM_RIGHT, fontScaleAmount, 1);
+                    titleSafeArea, gameFont, gameRules.BottomRightStatusValue, TextAnchor.BottomRight, fontScaleAmount, 1);
                 bottomRightValueShadowPosition = Vector2.Add(bottomRightValuePosition, GameConstants.TEXT_SHADOW_OFFSET_VECTOR);
             }
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.BackToFront, SaveStateMode.SaveState);
+            spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend);
 
             // Shadows use layer depth 1 and the white text uses 0. With BackToFront sorting, the
             // text always lands on top of its shadow, whatever order the calls come in.

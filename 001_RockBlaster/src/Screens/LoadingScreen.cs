@@ -137,7 +137,7 @@ namespace RockBlaster.Screens
                 Rectangle safeArea = Utility.GetTitleSafeArea(viewport);
 
                 loadingTextPosition = Utility.GetFontPositionFor(safeArea, 
-                    ScreenManager.DefaultTitleFont, LOADING_MESSAGE, TextAnchor.CENTER);
+                    ScreenManager.DefaultTitleFont, LOADING_MESSAGE, TextAnchor.Center);
                 
                 ScreenManager.SpriteBatch.Begin();
                 ScreenManager.SpriteBatch.DrawString(ScreenManager.DefaultTitleFont, 

@@ -111,7 +111,7 @@ namespace RockBlaster.Screens
             // All menu layout is kept inside the title-safe area of the default viewport.
             titleSafeArea = Utility.GetTitleSafeArea(vcService.DefaultViewport);
 
-            menuTitleLocation = Utility.GetFontPositionFor(titleSafeArea, ScreenManager.DefaultTitleFont, menuTitle, TextAnchor.Middle, GameConstants.DEFAULT_MENU_SCREEN_FONT_SCALE);
+            menuTitleLocation = Utility.GetFontPositionFor(titleSafeArea, ScreenManager.DefaultTitleFont, menuTitle, TextAnchor.Center, GameConstants.DEFAULT_MENU_SCREEN_FONT_SCALE);
 
             this.audioManager = (IAudioManager)ScreenManager.Game.Services.GetService(typeof(IAudioManager));
 

@@ -169,11 +169,11 @@ namespace RockBlaster.Screens
             Color mainColor = new Color(255, 255, 255, TransitionAlpha);
             // The fade alpha is scaled by the screen transition, so 255 transition and 128 opacity
             // give about 127.
-            Color secondaryUpsellScreenColor = new Color(255, 255, 255, (byte)(((float)TransitionAlpha * currentUpsellScreenOpacity) / 256f));
+            Color secondaryUpsellScreenColor = new Color((byte)255, (byte)255, (byte)255, (byte)(((float)TransitionAlpha * currentUpsellScreenOpacity) / 256f));
             Vector2 upsellHeadingCentre = Utility.GetTexturePositionFor(TitleSafeArea, upsellHeading, TextAnchor.TopCenter, 1.0f);
-            Vector2 upsellSurvivalTextLeft = Utility.GetTexturePositionFor(TitleSafeArea, upsellSurvivalText, TextAnchor.CenterLeft, 1.0f);
+            Vector2 upsellSurvivalTextLeft = Utility.GetTexturePositionFor(TitleSafeArea, upsellSurvivalText, TextAnchor.Left, 1.0f);
             Vector2 upsellHighScoresTextBottom = Utility.GetTexturePositionFor(TitleSafeArea, upsellHighScoresText, TextAnchor.BottomCenter, 1.0f);
-            Vector2 upsellClassicTextRight = Utility.GetTexturePositionFor(TitleSafeArea, upsellClassicText, TextAnchor.CenterRight, 1.0f);
+            Vector2 upsellClassicTextRight = Utility.GetTexturePositionFor(TitleSafeArea, upsellClassicText, TextAnchor.Right, 1.0f);
 
             // The side texts are pushed 128 pixels off centre so they do not overlap each other.
             upsellSurvivalTextLeft.Y -= 128.0f;
@@ -181,7 +181,7 @@ namespace RockBlaster.Screens
 
             // With BackToFront sorting, the backgrounds at depth 1 draw behind the text at depth
             // 0.
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.BackToFront, SaveStateMode.SaveState);
+            spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend);
 
             // Draw current background, fading in with the current opacity.
             spriteBatch.Draw(upsellScreensArray[currentUpsellScreen], new Rectangle(0, 0, 1280, 720), null, secondaryUpsellScreenColor, 0.0f, Vector2.Zero, SpriteEffects.None, 1.0f);

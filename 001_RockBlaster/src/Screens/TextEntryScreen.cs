@@ -164,7 +164,7 @@ namespace RockBlaster.Screens
             Color changingColor = new Color((byte)255, (byte)255, (byte)0, TransitionAlpha);
 
             Vector2 displayStartPosition = TitleSafeArea.GetPixelAlignedFontPositionFor(enteredTextFont, 
-                fullTextDisplayString, TextAnchor.MiddleLeft);
+                fullTextDisplayString, TextAnchor.Left);
             
             Vector2 currentSelectionDrawPosition = displayStartPosition;
             // The candidate letter is placed just after the entered text, measured with the same
