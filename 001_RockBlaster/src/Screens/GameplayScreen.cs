@@ -544,7 +544,7 @@ namespace RockBlaster.Screens
                         // asteroid between frames.
                         float? intersection = asteroid.BoundingSphere.Intersects(bulletMovementRay);
                         
-                        if (intersection.HasValue)
+                        if (intersection.HasValue && intersection.Value <= bullet.Velocity.Length())
                         {
                             // The hit point is the ray origin plus the direction scaled by the
                             // intersection distance.
@@ -609,7 +609,7 @@ namespace RockBlaster.Screens
                 Ray asteroidMovementRay = asteroid.MovementRay;
                 float? intersection = player.BoundingSphere.Intersects(asteroidMovementRay);
 
-                if (intersection.HasValue)
+                if (intersection.HasValue && intersection.Value <= asteroid.Velocity.Length())
                 {
                     Vector3 collisionPosition = asteroidMovementRay.Position +
                                 asteroidMovementRay.Direction * intersection.Value;
@@ -711,7 +711,7 @@ namespace RockBlaster.Screens
         /// </summary>
         private void DrawBackdrop(GameTime gameTime, SpriteBatch spriteBatch)
         {
-            spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend);
+            spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.NonPremultiplied);
 
             // A layer depth of 1 with back-to-front sorting keeps the backdrop behind anything
             // else in the batch.
@@ -779,7 +779,7 @@ namespace RockBlaster.Screens
                 bottomRightValueShadowPosition = Vector2.Add(bottomRightValuePosition, GameConstants.TEXT_SHADOW_OFFSET_VECTOR);
             }
 
-            spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend);
+            spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.NonPremultiplied);
 
             // Shadows use layer depth 1 and the white text uses 0. With BackToFront sorting, the
             // text always lands on top of its shadow, whatever order the calls come in.
