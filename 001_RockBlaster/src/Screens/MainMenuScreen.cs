@@ -62,8 +62,7 @@ namespace RockBlaster.Screens
             playMeteorSwarmGameModeMenuEntry = new MenuEntry(UIScreenStrings.MainMenuStartMeteorSwarm);
             playSurvivalGameModeMenuEntry = new MenuEntry(UIScreenStrings.MainMenuStartSurvival);
             playClassicGameModeMenuEntry = new MenuEntry(UIScreenStrings.MainMenuStartClassic);
-            // The buy entry is created but never added to the menu here, so the Remove in Update
-            // finds nothing and changes nothing.
+            // The buy entry is listed until Update finds the full version and removes it.
             buyMenuEntry = new MenuEntry(UIScreenStrings.MainMenuBuyFullVersion);
             highScoresMenuEntry = new MenuEntry(UIScreenStrings.MainMenuHighScores);
             optionsMenuEntry = new MenuEntry(UIScreenStrings.MainMenuHelpAndOptions);
@@ -91,12 +90,12 @@ namespace RockBlaster.Screens
             MenuEntries.Add(playMeteorSwarmGameModeMenuEntry);
             MenuEntries.Add(playSurvivalGameModeMenuEntry);
             MenuEntries.Add(playClassicGameModeMenuEntry);
+            MenuEntries.Add(buyMenuEntry);
             MenuEntries.Add(highScoresMenuEntry);
             MenuEntries.Add(optionsMenuEntry);
             MenuEntries.Add(exitMenuEntry);
 
-            // Nothing here adds the buy entry to the menu; the flag only controls the one-time
-            // check in Update.
+            // The flag only controls the one-time check in Update.
             removedBuyMenuItem = false;
         }
         /// <summary>
