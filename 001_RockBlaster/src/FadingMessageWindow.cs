@@ -197,7 +197,7 @@ namespace RockBlaster
             // depth 0 in front.
             spriteBatch.Begin(
                 SpriteSortMode.BackToFront,
-                BlendState.AlphaBlend);
+                BlendState.NonPremultiplied);
 
             // Draw the backdrop behind the text
             spriteBatch.Draw(

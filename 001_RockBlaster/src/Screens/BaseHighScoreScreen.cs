@@ -109,7 +109,7 @@ namespace RockBlaster.Screens
             {
                 // BackToFront sort with a depth of 1 for shadows and 0 for text means every shadow
                 // is drawn under every piece of text, whatever the call order.
-                spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend);
+                spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.NonPremultiplied);
                 DrawHighScores(spriteBatch);
                 spriteBatch.End();
             }

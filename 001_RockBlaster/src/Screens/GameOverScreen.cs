@@ -133,7 +133,7 @@ namespace RockBlaster.Screens
             // Set text colour based on transition time.
             gameOverMessageColour = new Color(255, 255, 255, TransitionAlpha);
 
-            ScreenManager.SpriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend);
+            ScreenManager.SpriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.NonPremultiplied);
 
             // Display game over message.
             ScreenManager.SpriteBatch.DrawString(

@@ -181,7 +181,7 @@ namespace RockBlaster.Screens
 
             // With BackToFront sorting, the backgrounds at depth 1 draw behind the text at depth
             // 0.
-            spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend);
+            spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.NonPremultiplied);
 
             // Draw current background, fading in with the current opacity.
             spriteBatch.Draw(upsellScreensArray[currentUpsellScreen], new Rectangle(0, 0, 1280, 720), null, secondaryUpsellScreenColor, 0.0f, Vector2.Zero, SpriteEffects.None, 1.0f);
