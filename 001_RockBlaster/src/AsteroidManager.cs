@@ -405,7 +405,7 @@ namespace RockBlaster
                 // start left or right
                 width = randomNumberService.GetNextRandomBool() ? bounds.left : bounds.right;
                 // start height as a random number between positive and negative vertical bounds
-                height = randomNumberService.GetNextRandomNumber(Math.Abs(bounds.top) + Math.Abs(bounds.bottom));
+                height = randomNumberService.GetNextRandomNumber(Math.Abs(bounds.top) + Math.Abs(bounds.bottom), bounds.bottom);
             }
             else // start on height (top or bottom)
             {
@@ -413,7 +413,7 @@ namespace RockBlaster
                 // start top or bottom
                 height = randomNumberService.GetNextRandomBool() ? bounds.top : bounds.bottom;
                 // start width as a random number between positive and negative horizontal bounds
-                width = randomNumberService.GetNextRandomNumber(Math.Abs(bounds.left) + Math.Abs(bounds.right));
+                width = randomNumberService.GetNextRandomNumber(Math.Abs(bounds.left) + Math.Abs(bounds.right), bounds.left);
 
             }
 
