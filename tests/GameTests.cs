@@ -96,7 +96,7 @@ namespace MeteorSwarm.Tests
         }
 
         [Fact]
-        public void SurvivalScoresTimeAliveTopsUpRocksAndReportsABonusOnlyAfterADeathlessWave()
+        public void SurvivalScoresTimeAliveTopsUpRocksAndPaysABonusOnlyAfterADeathlessWave()
         {
             SurvivalGameRules rules = Wire(new SurvivalGameRules(Table(SurvivalMode), 3, ""));
 
@@ -113,15 +113,19 @@ namespace MeteorSwarm.Tests
 
             rules.Update(Frame(30));
             Assert.True(rules.IsAsteroidSpawnRequired);
+            int score = rules.Score;
             rules.StartNewWave();
             Assert.Equal(6, asteroids.AsteroidsRemaining);
             Assert.Equal(2, rules.Multiplier);
             Assert.False(rules.HasStatusMessage);
+            Assert.Equal(score, rules.Score);
 
             rules.Update(Frame(30));
+            score = rules.Score;
             rules.StartNewWave();
             Assert.Equal(8, asteroids.AsteroidsRemaining);
             Assert.True(rules.HasStatusMessage);
+            Assert.Equal(score + 2 * 300, rules.Score);
         }
 
         [Fact]
@@ -435,8 +439,6 @@ namespace MeteorSwarm.Tests
         /// </summary>
         private static AudioManager LoadSilentBanks()
         {
-            // A Game disposed by an earlier test shuts OpenAL down; this starts it again.
-            SoundEffect.Initialize();
             return new AudioManager(null, Path.Combine("Content", "Audio", "MeteorSwarm.xgs"),
                 Path.Combine("Content", "Audio", "MeteorSwarm.xwb"), Path.Combine("Content", "Audio", "MeteorSwarm.xsb"));
         }

@@ -156,6 +156,7 @@ namespace RockBlaster.GameRules
                 this.StatusMessages.Clear();
                 this.StatusMessages.Add(string.Format(GameRulesUIStrings.WaveComplete, LastCompletedLevel));                
                 this.StatusMessages.Add(string.Format(GameRulesUIStrings.SurvivalWaveCompleteBonus, LastCompletedLevel, BASE_SCORE_BONUS_FOR_NO_JUMP, LastCompletedLevel * BASE_SCORE_BONUS_FOR_NO_JUMP));
+                this.Score += LastCompletedLevel * BASE_SCORE_BONUS_FOR_NO_JUMP;
 
                 this.displayBonusMessage = true;
             }
