@@ -169,11 +169,17 @@ namespace RockBlaster.Screens
 
                         if (storageOperationComplete)
                         {
-                            // Applied after a load or save so the fullscreen setting matches the
-                            // configuration in force.
+                            // Applied after a load or save so the fullscreen setting and the volumes
+                            // match the configuration in force.
                             var graphicsDeviceManager = ScreenManager.Game.Services.GetService(typeof(IGraphicsDeviceManager)) as GraphicsDeviceManager;
                             graphicsDeviceManager.IsFullScreen = gameConfigurationService.GameConfiguration.Fullscreen;
                             graphicsDeviceManager.ApplyChanges();
+
+                            var musicPlaybackService = ScreenManager.Game.Services.GetService(typeof(IBackgroundMusicPlaybackService)) as IBackgroundMusicPlaybackService;
+                            musicPlaybackService.Volume = gameConfigurationService.GameConfiguration.MusicVolume;
+                            var audioManager = ScreenManager.Game.Services.GetService(typeof(IAudioManager)) as IAudioManager;
+                            audioManager.SetVolume("Default", gameConfigurationService.GameConfiguration.SoundEffectsVolume);
+                            audioManager.SetVolume("PlayerEngine", gameConfigurationService.GameConfiguration.SoundEffectsVolume);
                         }
 
                         ExitScreen();
