@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.CompilerServices;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Storage;
@@ -87,28 +88,29 @@ namespace MeteorSwarm.Tests
             Environment.SetEnvironmentVariable("XNA_STORAGE_ROOT", root);
             try
             {
-                using (Game game = new Game())
+                // Only the game's class names the title folder; a disposed Game would shut the
+                // process's audio down for the other tests.
+                Game game = (Game)RuntimeHelpers.GetUninitializedObject(typeof(Game));
+                GC.SuppressFinalize(game);
+                StorageService storage = new StorageService(game);
+                Assert.False(storage.TitleStorageConnected);
+
+                storage.MountTitleStorage();
+                Assert.Equal(StorageRequestState.Available, storage.RequestStatus);
+                Assert.True(storage.TitleStorageConnected);
+
+                using (StorageContainer container = storage.OpenStorageContainerForTitleStorage())
                 {
-                    StorageService storage = new StorageService(game);
-                    Assert.False(storage.TitleStorageConnected);
-
-                    storage.MountTitleStorage();
-                    Assert.Equal(StorageRequestState.Available, storage.RequestStatus);
-                    Assert.True(storage.TitleStorageConnected);
-
-                    using (StorageContainer container = storage.OpenStorageContainerForTitleStorage())
-                    {
-                        Assert.Equal(Path.Combine(root, "Game"), container.Path);
-                        File.WriteAllText(Path.Combine(container.Path, "scores.xml"), "<scores />");
-                    }
-                    using (StorageContainer container = storage.OpenStorageContainerForTitleStorage())
-                    {
-                        Assert.Equal("<scores />", File.ReadAllText(Path.Combine(container.Path, "scores.xml")));
-                    }
-
-                    Directory.Delete(root, true);
-                    Assert.False(storage.TitleStorageConnected);
+                    Assert.Equal(Path.Combine(root, "Game"), container.Path);
+                    File.WriteAllText(Path.Combine(container.Path, "scores.xml"), "<scores />");
                 }
+                using (StorageContainer container = storage.OpenStorageContainerForTitleStorage())
+                {
+                    Assert.Equal("<scores />", File.ReadAllText(Path.Combine(container.Path, "scores.xml")));
+                }
+
+                Directory.Delete(root, true);
+                Assert.False(storage.TitleStorageConnected);
             }
             finally
             {

@@ -1,0 +1,72 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
+using RockBlaster;
+using RockBlaster.Scores;
+using ThraeX.Platform;
+using Xunit;
+
+namespace MeteorSwarm.Tests
+{
+    public class ScoreSharingTests
+    {
+        /// <summary>
+        /// Two copies of the game's sharing service, as the start joins them: the trial keeps both
+        /// offline; once paid, the first hosts a session, the second joins it, and a score the
+        /// first submits lands in the second's table but not again in its own.
+        /// </summary>
+        [Fact]
+        public void OnlyAPaidGameSharesAndASubmittedScoreReachesTheOtherPlayersTable()
+        {
+            Game game = (Game)RuntimeHelpers.GetUninitializedObject(typeof(RockBlaster.MeteorSwarm));
+            GC.SuppressFinalize(game);
+            HighScoreService hostScores = new HighScoreService(10, "highscores.xml", null);
+            HighScoreService guestScores = new HighScoreService(10, "highscores.xml", null);
+            XboxLiveScoreSharingComponent hostComponent = new XboxLiveScoreSharingComponent(game);
+            XboxLiveScoreSharingComponent guestComponent = new XboxLiveScoreSharingComponent(game);
+            hostComponent.Initialize();
+            guestComponent.Initialize();
+            XboxLiveHighScoreSharingService host = new XboxLiveHighScoreSharingService(hostScores, new TrialService(), hostComponent);
+            XboxLiveHighScoreSharingService guest = new XboxLiveHighScoreSharingService(guestScores, new TrialService(), guestComponent);
+
+            Assert.False(host.CanConnectToService(PlayerIndex.One));
+
+            Guide.IsTrialMode = false;
+            try
+            {
+                Assert.True(host.CanConnectToService(PlayerIndex.One));
+                host.ConnectToService();
+                WaitUntil(() => host.ConnectedToService && hostComponent.CurrentSession.SessionState == Microsoft.Xna.Framework.Net.NetworkSessionState.Playing);
+                guest.ConnectToService();
+                WaitUntil(() => guest.ConnectedToService);
+
+                host.SubmitScore("Survival", new HighScoreEntry("HOST", 999999, "07"));
+                hostComponent.Update(new GameTime());
+                guestComponent.Update(new GameTime());
+
+                HighScoreEntry top = guestScores.LocalHighScoreCollection.GetHighScoreTableForMode("Survival").HighScores[0];
+                Assert.Equal("HOST", top.Name);
+                Assert.Equal(999999, top.Score);
+                Assert.NotEqual("HOST", hostScores.LocalHighScoreCollection.GetHighScoreTableForMode("Survival").HighScores[0].Name);
+                Assert.True(guestScores.HighScoreSaveRequired);
+            }
+            finally
+            {
+                Guide.IsTrialMode = true;
+                host.DisconnectFromService();
+                guest.DisconnectFromService();
+            }
+        }
+
+        private static void WaitUntil(Func<bool> condition)
+        {
+            for (int i = 0; i < 200 && !condition(); i++)
+            {
+                Thread.Sleep(10);
+            }
+            Assert.True(condition());
+        }
+    }
+}
