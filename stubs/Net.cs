@@ -27,13 +27,9 @@ namespace Microsoft.Xna.Framework.Net
     /// <summary>
     /// Delivery in this process is always reliable and in order.
     /// </summary>
-    [Flags]
     public enum SendDataOptions
     {
-        None = 0,
-        Reliable = 1,
-        InOrder = 2,
-        ReliableInOrder = Reliable | InOrder
+        ReliableInOrder
     }
 
     /// <summary>

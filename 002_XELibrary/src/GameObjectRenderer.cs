@@ -14,7 +14,6 @@ namespace XELibrary
         private Game game;
         private Matrix cameraProjection;
         private Matrix cameraView;
-        private Matrix[] boneTransforms = new Matrix[0];
         #endregion
 
         #region Constructor
@@ -38,11 +37,8 @@ namespace XELibrary
         public void Render(GameTime gameTime, GameObject gameObject)
         {
             Model model = gameObject.Model;
-            if (this.boneTransforms.Length < model.Bones.Count)
-            {
-                this.boneTransforms = new Matrix[model.Bones.Count];
-            }
-            model.CopyAbsoluteBoneTransformsTo(this.boneTransforms);
+            Matrix[] boneTransforms = new Matrix[model.Bones.Count];
+            model.CopyAbsoluteBoneTransformsTo(boneTransforms);
 
             Matrix world = Matrix.CreateScale(gameObject.Scale) *
                 Matrix.CreateRotationX(MathHelper.ToRadians(gameObject.Roll)) *
@@ -57,7 +53,7 @@ namespace XELibrary
             {
                 foreach (BasicEffect effect in mesh.Effects)
                 {
-                    effect.World = this.boneTransforms[mesh.ParentBone.Index] * world;
+                    effect.World = boneTransforms[mesh.ParentBone.Index] * world;
                     effect.View = this.cameraView;
                     effect.Projection = this.cameraProjection;
                     effect.EnableDefaultLighting();

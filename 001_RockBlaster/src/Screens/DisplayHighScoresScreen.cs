@@ -81,7 +81,7 @@ namespace RockBlaster.Screens
                 return;
 
             // A load error resets to default tables after an alert; tables that do not match the
-            // enabled modes (such as none saved yet) are reset without one.
+            // enabled modes are reset without one.
             if (HighScoreService.ErrorLoadingHighScores)
             {
                 ScreenManager.AddScreen(new AlertBoxScreen(UIScreenStrings.HighScoreLoadingError));

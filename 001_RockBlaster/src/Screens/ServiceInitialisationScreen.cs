@@ -85,8 +85,8 @@ namespace RockBlaster.Screens
         #region Update
 
         /// <summary>
-        /// Hands over to the background and attract screens; the loading screen tells this
-        /// screen to exit.
+        /// Hands over to the background and attract screens; LoadingScreen.Load exits this screen
+        /// at once, as it has no transition off time.
         /// </summary>
         public override void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
         {
