@@ -341,6 +341,21 @@ namespace MeteorSwarm.Tests
         }
 
         [Fact]
+        public void HyperspaceMovesTheShipWhileItIsHiddenAndBringsItBackAlive()
+        {
+            Player ship = NewPlayer();
+            Vector3 location = ship.PlayerGameObject.Location;
+            GameTime frame = Frame(1.0 / 60);
+
+            ship.EnterHyperspace(frame);
+            for (int i = 0; i < 3 * 60 + 2; i++)
+                ship.Update(frame);
+
+            Assert.Equal(PlayerState.ALIVE, ship.PlayerState);
+            Assert.NotEqual(location, ship.PlayerGameObject.Location);
+        }
+
+        [Fact]
         public void TableNamesMustMatchTheEnabledModesOneForOne()
         {
             string[] modes = EnabledModes;
@@ -353,16 +368,13 @@ namespace MeteorSwarm.Tests
         }
 
         /// <summary>
-        /// Hands the rules a live asteroid manager and player, as GameplayScreen does, after one
-        /// player update (the first gameplay frame starts the engine cue a death stops).
+        /// Hands the rules a live asteroid manager and player, as GameplayScreen does.
         /// </summary>
         private T Wire<T>(T rules) where T : AbstractGameRules
         {
             asteroids = new AsteroidManager(null, null, null, new RandomNumberService(), bounds, Audio,
                 new Projectile(Particles()), 250);
-            player = new Player(bounds, new RandomNumberService(), null, Audio, new GameObject(null, null, 175),
-                new Projectile(Particles(), 20), new Projectile(Particles(), 2), new Projectile(Particles(), 30));
-            player.Update(Second);
+            player = NewPlayer();
 
             rules.Player = player;
             rules.AsteroidManager = asteroids;
@@ -384,6 +396,17 @@ namespace MeteorSwarm.Tests
                 rules.KillAsteroid(rock.AsteroidSize);
             }
             return points;
+        }
+
+        /// <summary>
+        /// A player after its first update, which starts the engine cue a death or jump stops.
+        /// </summary>
+        private Player NewPlayer()
+        {
+            Player ship = new Player(bounds, new RandomNumberService(), null, Audio, new GameObject(null, null, 175),
+                new Projectile(Particles(), 20), new Projectile(Particles(), 2), new Projectile(Particles(), 30));
+            ship.Update(Second);
+            return ship;
         }
 
         private static HighScoreTable Table(string mode)

@@ -158,7 +158,7 @@ namespace MeteorSwarm.Tests
             Assert.True(effect.IsActive);
             Assert.Equal(1f, ship.Alpha);
             effect.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(1.5)));
-            Assert.Equal(-1.53125f, ship.Alpha, 4);
+            Assert.Equal(0f, ship.Alpha);
 
             effect.StopEffect();
             Assert.False(effect.IsActive);

@@ -46,7 +46,7 @@ namespace XELibrary
             elapsedTime += (float)gameTime.ElapsedGameTime.TotalSeconds;
             float x = (float)(elapsedTime - effectStartGameTime.ElapsedGameTime.TotalSeconds);      
             // x = 0 gives 1 and x = 3 gives 1 again. Alpha reaches 0 near x ≈ 0.33 and x ≈ 2.67,
-            // and goes down to −1.53 at x = 1.5.
+            // and the curve goes down to −1.53 at x = 1.5, which GameObject clamps to 0.
             gameObject.Alpha = (float)(1 - (3.375 * x) + (1.125 * x * x));
 
         }

@@ -10,6 +10,10 @@ namespace XELibrary
     /// </summary>
     public class GameObject
     {
+        #region Fields
+        private float alpha;
+        #endregion
+
         #region Constructor
         public GameObject(Model model, Texture2D texture, float radius)
         {
@@ -48,7 +52,14 @@ namespace XELibrary
         public float DeltaPitch { get; set; }
         public float DeltaRoll { get; set; }
 
-        public float Alpha { get; set; }
+        /// <summary>
+        /// Opacity, kept between 0 and 1 whatever it is set to.
+        /// </summary>
+        public float Alpha
+        {
+            get { return this.alpha; }
+            set { this.alpha = MathHelper.Clamp(value, 0.0f, 1.0f); }
+        }
         public Vector3 AmbientLightColor { get; set; }
         public Vector3 DiffuseColor { get; set; }
         public Vector3 EmissiveColor { get; set; }
