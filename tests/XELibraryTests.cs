@@ -262,5 +262,14 @@ namespace MeteorSwarm.Tests
             Assert.Equal(10 + 10 + 10, element.StringWidth());
             Assert.Equal(30, element.StringHeight());
         }
+
+        [Fact]
+        public void TextElementStacksItsLinesAndIsAsWideAsTheWidestLine()
+        {
+            TextElement element = new TextElement(MakeFont("W", 20), MakeFont("AB", 10), "W\nWWW");
+
+            Assert.Equal(30, element.StringWidth());
+            Assert.Equal(2 * 20, element.StringHeight());
+        }
     }
 }
