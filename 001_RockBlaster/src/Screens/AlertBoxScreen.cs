@@ -297,7 +297,7 @@ namespace RockBlaster.Screens
             usageTextElementShadowPosition = Vector2.Add(usageTextElementPosition, GameConstants.TEXT_SHADOW_OFFSET_VECTOR);
 
             // Fade the popup alpha during transitions.
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             spriteBatch.Draw(this.gradientTexture, messageBounds, foreground);
 
             for ( int x = 0 ; x < this.messageTextElements.Count ; x++ )

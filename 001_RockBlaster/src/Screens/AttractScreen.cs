@@ -203,7 +203,7 @@ namespace RockBlaster.Screens
             // transition.
             this.titleTextImageLocation.Y = titleAsteroidImageLocation.Y - yLocationMover;
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             // render the primary title sprite
             spriteBatch.Draw(titleAsteroidImage, titleAsteroidImageLocation, titleImagesColour);

@@ -248,7 +248,7 @@ namespace RockBlaster.Screens
             contentFooterLocation.Y = titleSafeArea.Bottom - (int)contentFooterTextElement.StringHeight() + transitionOffset;
             contentFooterShadowLocation = Vector2.Add(contentFooterLocation, GameConstants.TEXT_SHADOW_OFFSET_VECTOR);
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             // The shadow is drawn first so the main text is painted over it.
             spriteBatch.DrawString(font, contentTitle, contentTitleShadowLocation, shadowColor);

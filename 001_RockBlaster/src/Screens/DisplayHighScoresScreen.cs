@@ -109,7 +109,7 @@ namespace RockBlaster.Screens
 
         protected override Color GetColourForHighScoreEntryInPosition(int position)
         {
-            return Color.White * (TransitionAlpha / 255f);
+            return new Color(255, 255, 255, TransitionAlpha);
         }
     }
 }

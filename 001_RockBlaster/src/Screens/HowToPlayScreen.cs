@@ -100,7 +100,7 @@ namespace RockBlaster.Screens
                 (byte)(255),
                 (byte)(255), TransitionAlpha);
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             spriteBatch.Draw(instructionPageTextures[instructionPageNumber],
                              instructionScreenPosition,

@@ -206,7 +206,7 @@ namespace RockBlaster.Screens
             // Dims the screen beneath to two thirds of the transition alpha.
             ScreenManager.FadeBackBufferToBlack((2 * TransitionAlpha) / 3);
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             // Background gradient.
             spriteBatch.Draw(gradientTexture, backgroundRectangle, Color.White);

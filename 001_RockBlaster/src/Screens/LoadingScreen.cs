@@ -139,7 +139,7 @@ namespace RockBlaster.Screens
                 loadingTextPosition = Utility.GetFontPositionFor(safeArea, 
                     ScreenManager.DefaultTitleFont, LOADING_MESSAGE, TextAnchor.Center);
                 
-                ScreenManager.SpriteBatch.Begin();
+                ScreenManager.SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                 ScreenManager.SpriteBatch.DrawString(ScreenManager.DefaultTitleFont, 
                     LOADING_MESSAGE, loadingTextPosition, loadingTextColour);
                 ScreenManager.SpriteBatch.End();

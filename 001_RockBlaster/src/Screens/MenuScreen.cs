@@ -322,7 +322,7 @@ namespace RockBlaster.Screens
                 transitionOffset *= +512;
 
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             // Draw each menu entry in turn.
             MenuEntry menuEntry;

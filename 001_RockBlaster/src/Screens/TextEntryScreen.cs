@@ -171,7 +171,7 @@ namespace RockBlaster.Screens
             // font.
             currentSelectionDrawPosition.X += enteredTextFont.MeasureString(enteredTextStringBuilder).X;
 
-            ScreenManager.SpriteBatch.Begin();
+            ScreenManager.SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             ScreenManager.SpriteBatch.DrawString(enteredTextFont, enteredTextStringBuilder, displayStartPosition, normalColor);
             ScreenManager.SpriteBatch.DrawString(enteredTextFont, currentSelectionString, currentSelectionDrawPosition, changingColor);

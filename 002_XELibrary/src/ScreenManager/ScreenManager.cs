@@ -317,7 +317,7 @@ namespace XELibrary.ScreenManager
             // only the active viewport is darkened.
             Viewport viewport = GraphicsDevice.Viewport;
             
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             // Alpha is cast to byte, so in the default unchecked context values outside 0-255
             // wrap; for example, 256 gives 0.
