@@ -338,6 +338,13 @@ namespace MeteorSwarm.Tests
 
             asteroids.RemoveAsteroidAndReplaceWithSmallerAsteroids(small);
             Assert.Equal(2, asteroids.AsteroidsRemaining);
+
+            // A wave or a split asks for more rocks than the pool holds: only what it has joins.
+            asteroids.StartNewWave(4, AsteroidSize.LARGE);
+            Assert.Equal(5, asteroids.AsteroidsRemaining);
+            asteroids.RemoveAsteroidAndReplaceWithSmallerAsteroids(asteroids.Asteroids.Last());
+            Assert.Equal(4, asteroids.AsteroidsRemaining);
+            asteroids.Update(Second);
         }
 
         [Fact]

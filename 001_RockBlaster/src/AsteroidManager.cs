@@ -74,7 +74,7 @@ namespace RockBlaster
                 AsteroidSize newAsteroidSize =
                     (AsteroidSize)(randomNumberService.GetNextRandomNumber(3));
 
-                asteroids.Add(GetAndInitialiseAsteroidFromPool(newAsteroidSize));
+                AddAsteroidToPlayfield(GetAndInitialiseAsteroidFromPool(newAsteroidSize));
             }
         }
 
@@ -87,7 +87,7 @@ namespace RockBlaster
             for (int i = 0; i < startingNumberOfAsteroids; i++)
             {
                 // Each added asteroid takes one object from the pool.
-                asteroids.Add(GetAndInitialiseAsteroidFromPool(size));
+                AddAsteroidToPlayfield(GetAndInitialiseAsteroidFromPool(size));
             }            
         }
 
@@ -155,10 +155,11 @@ namespace RockBlaster
                     (asteroid.AsteroidSize == AsteroidSize.LARGE ? AsteroidSize.MEDIUM : AsteroidSize.SMALL);
 
                 // spawn 2 new asteroids
-                asteroids.Add(CreateChildAsteroid(asteroid, childAsteroidSize));
+                AddAsteroidToPlayfield(CreateChildAsteroid(asteroid, childAsteroidSize));
                 // A large asteroid splits into two mediums, and a medium into two smalls. Each
-                // child takes one more object from the pool, so one split needs two free objects.
-                asteroids.Add(CreateChildAsteroid(asteroid, childAsteroidSize));
+                // child takes one more object from the pool; a child the empty pool cannot give
+                // is left out.
+                AddAsteroidToPlayfield(CreateChildAsteroid(asteroid, childAsteroidSize));
             }
 
 
@@ -215,6 +216,17 @@ namespace RockBlaster
 
 
         /// <summary>
+        /// Adds an asteroid taken from the pool to the list of asteroids active this wave; null,
+        /// from an empty pool, is not added.
+        /// </summary>
+        /// <param name="asteroid">The asteroid to add, or null</param>
+        private void AddAsteroidToPlayfield(Asteroid asteroid)
+        {
+            if (asteroid != null)
+                asteroids.Add(asteroid);
+        }
+
+        /// <summary>
         /// Performs clean-up tasks when an asteroid is removed from the playing field.
         /// Puts the object back into the free pool to be reused later, removes object from the
         /// list of asteroids that are active this wave, etc
@@ -244,11 +256,13 @@ namespace RockBlaster
         /// </summary>
         /// <param name="asteroid">The parent asteroid</param>
         /// <param name="childAsteroidSize">Size of child asteroid</param>
-        /// <returns>A new child asteroid</returns>
+        /// <returns>A new child asteroid, or null when the pool is empty</returns>
         private Asteroid CreateChildAsteroid(Asteroid asteroid, AsteroidSize childAsteroidSize)
         {
             // fetch a new child asteroid
             Asteroid childAsteroid = GetAndInitialiseAsteroidFromPool(childAsteroidSize);
+            if (childAsteroid == null)
+                return null;
 
             // set the locations
             childAsteroid.Location = asteroid.Location;
