@@ -15,7 +15,8 @@ namespace MeteorSwarm.Tests
         /// <summary>
         /// Two copies of the game's sharing service, as the start joins them: the trial keeps both
         /// offline; once paid, the first hosts a session, the second joins it, and a score the
-        /// first submits lands in the second's table but not again in its own.
+        /// first submits lands in the second's table but not again in its own. A score submitted
+        /// before connecting waits for the session; a disconnect ends it at once.
         /// </summary>
         [Fact]
         public void OnlyAPaidGameSharesAndASubmittedScoreReachesTheOtherPlayersTable()
@@ -39,11 +40,14 @@ namespace MeteorSwarm.Tests
                 Assert.True(host.CanConnectToService(PlayerIndex.One));
                 host.ConnectToService();
                 WaitUntil(() => host.ConnectedToService && hostComponent.CurrentSession.SessionState == Microsoft.Xna.Framework.Net.NetworkSessionState.Playing);
+                guest.SubmitScore("Classic", new HighScoreEntry("GUEST", 888888, "9"));
                 guest.ConnectToService();
-                WaitUntil(() => guest.ConnectedToService);
+                WaitUntil(() => guest.ConnectedToService && hostComponent.LocalGamer.IsDataAvailable);
 
                 host.SubmitScore("Survival", new HighScoreEntry("HOST", 999999, "07"));
                 hostComponent.Update(new GameTime());
+                // One packet a frame: the guest's own queued score comes back to it first.
+                guestComponent.Update(new GameTime());
                 guestComponent.Update(new GameTime());
 
                 HighScoreEntry top = guestScores.LocalHighScoreCollection.GetHighScoreTableForMode("Survival").HighScores[0];
@@ -51,6 +55,12 @@ namespace MeteorSwarm.Tests
                 Assert.Equal(999999, top.Score);
                 Assert.NotEqual("HOST", hostScores.LocalHighScoreCollection.GetHighScoreTableForMode("Survival").HighScores[0].Name);
                 Assert.True(guestScores.HighScoreSaveRequired);
+
+                hostComponent.Update(new GameTime());
+                Assert.Equal("GUEST", hostScores.LocalHighScoreCollection.GetHighScoreTableForMode("Classic").HighScores[0].Name);
+
+                host.DisconnectFromService();
+                Assert.False(host.ConnectedToService);
             }
             finally
             {

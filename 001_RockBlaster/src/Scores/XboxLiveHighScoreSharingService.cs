@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.GamerServices;
@@ -14,6 +15,7 @@ namespace RockBlaster.Scores
         private IHighScoreService highScoreService;
         private ITrialService trialService;
         private XboxLiveScoreSharingComponent scoreSharingComponent;
+        private Queue<KeyValuePair<string, HighScoreEntry>> queuedScores = new Queue<KeyValuePair<string, HighScoreEntry>>();
 
         public XboxLiveHighScoreSharingService(IHighScoreService highScoreService, ITrialService trialService, XboxLiveScoreSharingComponent scoreSharingComponent)
         {
@@ -48,13 +50,24 @@ namespace RockBlaster.Scores
 
         public void DisconnectFromService()
         {
-            ThreadPool.QueueUserWorkItem(new WaitCallback(DisconnectCurrentSession), null);
+            // On the caller's thread, as the component's Update uses the session on the game's.
+            DisconnectCurrentSession(null);
         }
 
         private void FindOpenSessions(object data)
         {
-            AvailableNetworkSessionCollection availableSessions = this.scoreSharingComponent.FindSessions();
+            AvailableNetworkSessionCollection availableSessions;
             AvailableNetworkSession target = null;
+
+            try
+            {
+                availableSessions = this.scoreSharingComponent.FindSessions();
+            }
+            catch (Exception)
+            {
+                // As in HostNewSession: without a network nothing is found or hosted.
+                return;
+            }
 
             foreach (AvailableNetworkSession session in availableSessions)
             {
@@ -80,30 +93,69 @@ namespace RockBlaster.Scores
 
         private void HostNewSession(object data)
         {
-            NetworkSession hostedSession = scoreSharingComponent.HostSession();
-            hostedSession.GamerJoined += new EventHandler<GamerJoinedEventArgs>(GamerJoined);
-            hostedSession.GamerLeft += new EventHandler<GamerLeftEventArgs>(GamerLeft);
+            try
+            {
+                NetworkSession hostedSession = scoreSharingComponent.HostSession();
+                hostedSession.GamerJoined += new EventHandler<GamerJoinedEventArgs>(GamerJoined);
+                hostedSession.GamerLeft += new EventHandler<GamerLeftEventArgs>(GamerLeft);
 
-            hostedSession.StartGame();
+                hostedSession.StartGame();
+                SendQueuedScores();
+            }
+            catch (Exception)
+            {
+                // This runs on a pool thread, where an escaping exception would end the game; a
+                // failed host leaves the service unconnected.
+            }
         }
 
         private void JoinSession(object data)
         {
             AvailableNetworkSession target = data as AvailableNetworkSession;
-            NetworkSession session = this.scoreSharingComponent.JoinSession(target);
 
-            if (session.SessionState == NetworkSessionState.Lobby)
+            try
             {
-                foreach (LocalNetworkGamer localGamer in session.LocalGamers)
+                NetworkSession session = this.scoreSharingComponent.JoinSession(target);
+
+                if (session.SessionState == NetworkSessionState.Lobby)
                 {
-                    localGamer.IsReady = true;
+                    foreach (LocalNetworkGamer localGamer in session.LocalGamers)
+                    {
+                        localGamer.IsReady = true;
+                    }
                 }
+                SendQueuedScores();
+            }
+            catch (Exception)
+            {
+                // As in HostNewSession: a full session, a network error or a session that already
+                // exists leaves the service as it was.
             }
         }
 
         public void SubmitScore(string scoreTableName, HighScoreEntry scoreEntry)
         {
-            this.scoreSharingComponent.SendSingleScoreToOtherPlayers(scoreTableName, scoreEntry);
+            lock (this.queuedScores)
+            {
+                this.queuedScores.Enqueue(new KeyValuePair<string, HighScoreEntry>(scoreTableName, scoreEntry));
+            }
+
+            SendQueuedScores();
+        }
+
+        /// <summary>
+        /// Sends the queued scores once a session is connected.
+        /// </summary>
+        private void SendQueuedScores()
+        {
+            lock (this.queuedScores)
+            {
+                while (this.ConnectedToService && this.queuedScores.Count > 0)
+                {
+                    KeyValuePair<string, HighScoreEntry> score = this.queuedScores.Dequeue();
+                    this.scoreSharingComponent.SendSingleScoreToOtherPlayers(score.Key, score.Value);
+                }
+            }
         }
 
         private void DisconnectCurrentSession(object data)
