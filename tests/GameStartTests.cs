@@ -1,8 +1,16 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
+using RockBlaster;
+using RockBlaster.GameRules;
+using RockBlaster.Scores;
+using RockBlaster.Screens;
+using ThraeX.Platform;
+using ThraeX.Storage;
 using XELibrary.ScreenManager;
 using Xunit;
 
@@ -26,6 +34,115 @@ namespace MeteorSwarm.Tests
         [Fact]
         public void TheGameStartsAndEnterLeadsFromTheAttractScreenToTheMainMenu()
         {
+            StartPresser presser = new StartPresser();
+            bool reachedMainMenu = false;
+
+            RunGame((game, screenManager, gameTime) =>
+            {
+                presser.Update(screenManager);
+                reachedMainMenu = screenManager.GetScreens().Any(screen => screen is MainMenuScreen);
+                return reachedMainMenu;
+            });
+
+            Assert.True(presser.SawAttractScreen, "the attract screen never became active");
+            Assert.True(reachedMainMenu, "the main menu never opened");
+        }
+
+        /// <summary>
+        /// A finished game that made no high score shows its message, then hands over to the
+        /// menus through one loading screen.
+        /// </summary>
+        [Fact]
+        public void GameOverHandsOverToTheMenusOnce()
+        {
+            ClassicGameRules rules = new ClassicGameRules(new HighScoreCollection("Local", 10).GetHighScoreTableForMode("Classic"), 3, "");
+            GameScreen gameOver = null;
+            List<GameScreen> loadingScreens = new List<GameScreen>();
+
+            RunGame((game, screenManager, gameTime) =>
+            {
+                GameScreen[] screens = screenManager.GetScreens();
+                if (gameOver == null && screens.LastOrDefault() is AttractScreen && screens.Last().IsActive)
+                {
+                    gameOver = new GameOverScreen(rules);
+                    screenManager.AddScreen(gameOver);
+                }
+
+                loadingScreens.AddRange(screens.Where(screen => screen is LoadingScreen && gameOver != null && !loadingScreens.Contains(screen)));
+                return gameOver != null && screens.Any(screen => screen is MainMenuScreen);
+            });
+
+            Assert.Single(loadingScreens);
+        }
+
+        /// <summary>
+        /// With storage off, a paid game starts, connects to the session from the attract screen,
+        /// and the box that saves a new high score still sends it there, where another player's
+        /// copy of the game receives it.
+        /// </summary>
+        [Fact]
+        public void WithoutStorageANewHighScoreIsStillSentToTheSession()
+        {
+            StartPresser presser = new StartPresser();
+            IHighScoreSharingService sharing = null;
+            XboxLiveScoreSharingComponent guestComponent = null;
+            XboxLiveHighScoreSharingService guest = null;
+            HighScoreService guestScores = new HighScoreService(10, "highscores.xml", null);
+            int boxFrames = -1;
+
+            Guide.IsTrialMode = false;
+            try
+            {
+                RunGame((game, screenManager, gameTime) =>
+                {
+                    if (sharing == null && screenManager.GetScreens().LastOrDefault() is AttractScreen)
+                    {
+                        ((StorageService)game.Services.GetService(typeof(IStorageService))).Enabled = false;
+                        sharing = (IHighScoreSharingService)game.Services.GetService(typeof(IHighScoreSharingService));
+                    }
+
+                    presser.Update(screenManager);
+                    if (guest == null && sharing != null && sharing.ConnectedToService)
+                    {
+                        guestComponent = new XboxLiveScoreSharingComponent(game);
+                        guestComponent.Initialize();
+                        guest = new XboxLiveHighScoreSharingService(guestScores, new TrialService(), guestComponent);
+                        guest.ConnectToService();
+                    }
+                    else if (boxFrames < 0 && guest != null && guest.ConnectedToService)
+                    {
+                        IHighScoreService highScores = (IHighScoreService)game.Services.GetService(typeof(IHighScoreService));
+                        int position = highScores.LocalHighScoreCollection.GetHighScoreTableForMode("Classic").InsertHighScore("ACE", 999999, "9");
+                        screenManager.AddScreen(new LoadingBoxScreen("Classic", position));
+                        boxFrames = 0;
+                    }
+                    else if (boxFrames >= 0)
+                    {
+                        guestComponent.Update(gameTime);
+                        boxFrames++;
+                    }
+
+                    return boxFrames > 120 || guestScores.HighScoreSaveRequired;
+                });
+
+                Assert.Equal("ACE", guestScores.LocalHighScoreCollection.GetHighScoreTableForMode("Classic").HighScores[0].Name);
+            }
+            finally
+            {
+                Guide.IsTrialMode = true;
+                if (guest != null)
+                    guest.DisconnectFromService();
+                if (sharing != null)
+                    sharing.DisconnectFromService();
+            }
+        }
+
+        /// <summary>
+        /// Runs the game with its storage in a folder of its own until step, called every frame
+        /// with the game's screen manager, returns true or a minute of frames has passed.
+        /// </summary>
+        private static void RunGame(Func<Game, ScreenManager, GameTime, bool> step)
+        {
             string storageRoot = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("XNA_STORAGE_ROOT", storageRoot);
             try
@@ -33,12 +150,8 @@ namespace MeteorSwarm.Tests
                 // The game is not disposed: that would shut the process's audio down for the
                 // other tests.
                 RockBlaster.MeteorSwarm game = new RockBlaster.MeteorSwarm();
-                StartPresser presser = new StartPresser(game, LoadPushEvent());
-                game.Components.Add(presser);
+                game.Components.Add(new Driver(game, step));
                 game.Run();
-
-                Assert.True(presser.SawAttractScreen, "the attract screen never became active");
-                Assert.True(presser.ReachedMainMenu, "the main menu never opened");
             }
             finally
             {
@@ -57,30 +170,22 @@ namespace MeteorSwarm.Tests
         }
 
         /// <summary>
-        /// Holds Enter for a few frames once the attract screen is active, and ends the game when
-        /// the main menu is up or after a minute of frames.
+        /// Holds Enter for a few frames once the attract screen is active.
         /// </summary>
-        private sealed class StartPresser : GameComponent
+        private sealed class StartPresser
         {
-            private readonly PushEvent pushEvent;
+            private readonly PushEvent pushEvent = LoadPushEvent();
             private int frames;
             private int pressedAt = -1;
 
-            public StartPresser(Game game, PushEvent pushEvent) : base(game)
-            {
-                this.pushEvent = pushEvent;
-            }
-
             public bool SawAttractScreen { get; private set; }
-            public bool ReachedMainMenu { get; private set; }
 
-            public override void Update(GameTime gameTime)
+            public void Update(ScreenManager screenManager)
             {
                 this.frames++;
-                GameScreen[] screens = this.Game.Components.OfType<ScreenManager>().Single().GetScreens();
-                GameScreen top = screens.LastOrDefault();
+                GameScreen top = screenManager.GetScreens().LastOrDefault();
 
-                if (this.pressedAt < 0 && top != null && top.GetType().Name == "AttractScreen" && top.IsActive)
+                if (this.pressedAt < 0 && top is AttractScreen && top.IsActive)
                 {
                     this.SawAttractScreen = true;
                     this.pressedAt = this.frames;
@@ -90,10 +195,6 @@ namespace MeteorSwarm.Tests
                 {
                     Key(SdlKeyUp);
                 }
-
-                this.ReachedMainMenu = screens.Any(screen => screen.GetType().Name == "MainMenuScreen");
-                if (this.ReachedMainMenu || this.frames > 3600)
-                    this.Game.Exit();
             }
 
             private void Key(uint type)
@@ -104,6 +205,28 @@ namespace MeteorSwarm.Tests
                 BitConverter.GetBytes(SdlScancodeReturn).CopyTo(sdlEvent, 16);
                 BitConverter.GetBytes(SdlKeycodeReturn).CopyTo(sdlEvent, 20);
                 this.pushEvent(sdlEvent);
+            }
+        }
+
+        /// <summary>
+        /// Calls the step every frame and ends the game when it returns true or after a minute of
+        /// frames.
+        /// </summary>
+        private sealed class Driver : GameComponent
+        {
+            private readonly Func<Game, ScreenManager, GameTime, bool> step;
+            private int frames;
+
+            public Driver(Game game, Func<Game, ScreenManager, GameTime, bool> step) : base(game)
+            {
+                this.step = step;
+            }
+
+            public override void Update(GameTime gameTime)
+            {
+                this.frames++;
+                if (this.step(this.Game, this.Game.Components.OfType<ScreenManager>().Single(), gameTime) || this.frames > 3600)
+                    this.Game.Exit();
             }
         }
     }

@@ -63,6 +63,11 @@ namespace RockBlaster.Screens
         {
             base.Update(gameTime, otherScreenHasFocus, coveredByOtherScreen);
 
+            // The hand-off below exits this screen, so it runs once; the transition off only
+            // fades the message.
+            if (IsExiting)
+                return;
+
             // Once the fade time has passed, the screen hands off on this frame; until then it
             // only grows the message.
             if (gameOverTimeout > GameConstants.GAME_OVER_FADE_OUT_TIME)

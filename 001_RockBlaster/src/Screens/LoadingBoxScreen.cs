@@ -187,10 +187,22 @@ namespace RockBlaster.Screens
                 }
                 else
                 {
-                    // Without storage, load directly and leave.
-
-                    highScoreService.LoadHighScoresFromStorage();
-                    gameConfigurationService.LoadGameConfiguration();
+                    // Without storage, run this box's operation directly and leave.
+                    switch (loadingBoxMode)
+                    {
+                        case LoadingBoxMode.LOAD_ALL:
+                            LoadAllConfigurationData(null);
+                            break;
+                        case LoadingBoxMode.SAVE_CONFIG:
+                            SaveGameConfiguration(null);
+                            break;
+                        case LoadingBoxMode.SAVE_HIGHSCORES:
+                            SaveHighScores(null);
+                            break;
+                        case LoadingBoxMode.SEND_SCORE_AND_SAVE_HIGHSCORES:
+                            SendScoresAndSave(null);
+                            break;
+                    }
                     ExitScreen();
                 }
             }
