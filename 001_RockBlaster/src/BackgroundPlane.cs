@@ -74,11 +74,12 @@ namespace RockBlaster
             foreach (EffectPass pass in effect.CurrentTechnique.Passes)
             {
                 pass.Apply();
-                // Six vertices are referenced, starting at index 0, and they form two triangles.
+                // Six indices, starting at index 0, reference the four vertices and form two
+                // triangles.
                 graphicsDevice.DrawIndexedPrimitives(PrimitiveType.TriangleList,
                         0,
                         0,
-                        6,
+                        vertices.Length,
                         0,
                         2);
             }

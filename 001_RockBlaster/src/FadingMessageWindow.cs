@@ -239,7 +239,7 @@ namespace RockBlaster
                     Vector2.Zero,
                     1.0f,
                     SpriteEffects.None,
-                    1.0f);
+                    0.5f);
 
                 spriteBatch.DrawString(
                            font,

@@ -51,15 +51,17 @@ namespace RockBlaster
                 StorageContainer container = this.storageService.OpenStorageContainerForTitleStorage();
 
                 string filePath = Path.Combine(container.Path, GameConstants.CONFIGURATION_FILE);
-                FileStream fileStream = new FileStream(filePath, FileMode.Create);
+                FileStream fileStream = null;
                 try
                 {
+                    fileStream = new FileStream(filePath, FileMode.Create);
                     XmlSerializer x = new XmlSerializer(typeof(GameConfiguration));
                     x.Serialize(fileStream, this.GameConfiguration);
                 }
                 finally
                 {
-                    fileStream.Close();
+                    if (fileStream != null)
+                        fileStream.Close();
                     container.Dispose();
                 }
             }
@@ -88,7 +90,19 @@ namespace RockBlaster
 
                 if (File.Exists(filePath))
                 {
-                    FileStream fileStream = new FileStream(filePath, FileMode.Open);
+                    FileStream fileStream;
+                    try
+                    {
+                        fileStream = new FileStream(filePath, FileMode.Open);
+                    }
+                    catch
+                    {
+                        // An error opening the file goes on to the caller; the container is
+                        // closed first.
+                        container.Dispose();
+                        throw;
+                    }
+
                     try
                     {
                         XmlSerializer x = new XmlSerializer(typeof(GameConfiguration));

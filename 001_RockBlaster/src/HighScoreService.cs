@@ -41,9 +41,10 @@ namespace RockBlaster
                 StorageContainer container = this.storageService.OpenStorageContainerForTitleStorage();
 
                 string filePath = Path.Combine(container.Path, this.highScoreFileName);
-                FileStream fileStream = new FileStream(filePath, FileMode.Create);
+                FileStream fileStream = null;
                 try
                 {
+                    fileStream = new FileStream(filePath, FileMode.Create);
                     XmlSerializer x = new XmlSerializer(typeof(HighScoreCollection));
                     x.Serialize(fileStream, this.LocalHighScoreCollection);
 
@@ -57,7 +58,8 @@ namespace RockBlaster
                 }
                 finally
                 {
-                    fileStream.Close();
+                    if (fileStream != null)
+                        fileStream.Close();
                     container.Dispose();
                 }
             }
@@ -108,7 +110,19 @@ namespace RockBlaster
 
                 if (File.Exists(filePath) && !this.HighScoresLoaded)
                 {
-                    FileStream fileStream = new FileStream(filePath, FileMode.Open);
+                    FileStream fileStream;
+                    try
+                    {
+                        fileStream = new FileStream(filePath, FileMode.Open);
+                    }
+                    catch
+                    {
+                        // An error opening the file goes on to the caller; the container is
+                        // closed first.
+                        container.Dispose();
+                        throw;
+                    }
+
                     try
                     {
                         XmlSerializer x = new XmlSerializer(typeof(HighScoreCollection));

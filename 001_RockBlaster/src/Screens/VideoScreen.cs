@@ -102,7 +102,6 @@ namespace RockBlaster.Screens
 
             // Add a new saving screen to avoid sudden transition from video options back to help and options.
             ScreenManager.AddScreen(new LoadingBoxScreen(LoadingBoxMode.SAVE_CONFIG));            
-            ExitScreen();
         }
 
         public override void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
@@ -112,8 +111,6 @@ namespace RockBlaster.Screens
             // We need the to wait while our configuration is saved before we return to the Help and Options screen.
             if (this.IsActive && waitingForSave)
             {
-                // ExitScreen is also called from ApplyVideoSettings; this second call covers the
-                // case where the screen is still active after the saving screen closes.
                 ExitScreen();
             }
         }
