@@ -107,10 +107,16 @@ namespace MeteorSwarm.Tests
             Assert.Equal(new Rectangle(160, 0, 960, 720), service.GetViewportFor(PlayerIndex.One).Bounds);
             Assert.Equal(new Rectangle(1120, 0, 160, 720), service.GetViewportSeparators()[1].Bounds);
 
+            service.CreateViewports(1, ViewportType.AUTO);
+            Assert.Equal(new Rectangle(0, 0, 1280, 720), service.GetViewportFor(PlayerIndex.One).Bounds);
+            Assert.Empty(service.GetViewportSeparators());
+
             service.CreateViewports(2, ViewportType.AUTO, ViewportSplitType.HORIZONTAL);
             Assert.Equal(new Rectangle(0, 361, 1280, 359), service.GetViewportFor(PlayerIndex.Two).Bounds);
+            Assert.Equal(new Rectangle(0, 360, 1280, 1), Assert.Single(service.GetViewportSeparators()).Bounds);
             service.CreateViewports(2, ViewportType.AUTO, ViewportSplitType.VERTICAL);
             Assert.Equal(new Rectangle(641, 0, 639, 720), service.GetViewportFor(PlayerIndex.Two).Bounds);
+            Assert.Equal(new Rectangle(640, 0, 1, 720), Assert.Single(service.GetViewportSeparators()).Bounds);
 
             service.CreateViewports(4);
             Assert.Equal(new Rectangle(641, 361, 639, 359), service.GetViewportFor(PlayerIndex.Four).Bounds);
@@ -146,6 +152,8 @@ namespace MeteorSwarm.Tests
 
             Assert.Equal(Matrix.CreatePerspectiveFieldOfView(MathHelper.PiOver4, 1280 / 720f, 1, 15000), camera.Projection);
             Assert.Equal(Matrix.CreateLookAt(new Vector3(5, 0, 100), new Vector3(5, 0, 99), Vector3.Up), camera.View);
+            // The frustum culls from where the camera now is, not where it started.
+            Assert.Equal(ContainmentType.Contains, camera.BoundingFrustrum.Contains(new Vector3(5, 0, 50)));
         }
 
         [Fact]

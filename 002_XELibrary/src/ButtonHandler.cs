@@ -16,11 +16,12 @@ namespace XELibrary
 
     public ButtonHandler()
     {
-      // Seeds the previous state so a button held at start-up is not reported as a fresh press.
-      previousGamePadsState[0] = GamePad.GetState(PlayerIndex.One);
-      previousGamePadsState[1] = GamePad.GetState(PlayerIndex.Two);
-      previousGamePadsState[2] = GamePad.GetState(PlayerIndex.Three);
-      previousGamePadsState[3] = GamePad.GetState(PlayerIndex.Four);
+      // Seeds the state that the first Update moves into previous, so a button held at start-up
+      // is not reported as a fresh press.
+      gamePadsState[0] = GamePad.GetState(PlayerIndex.One);
+      gamePadsState[1] = GamePad.GetState(PlayerIndex.Two);
+      gamePadsState[2] = GamePad.GetState(PlayerIndex.Three);
+      gamePadsState[3] = GamePad.GetState(PlayerIndex.Four);
     }
 
     public void Update()

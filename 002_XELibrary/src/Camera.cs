@@ -5,7 +5,7 @@ using Microsoft.Xna.Framework.Graphics;
 namespace XELibrary
 {
     /// <summary>
-    /// The projection and frustum are built at Initialize and whenever Viewport is set. The view is
+    /// The projection is built at Initialize and whenever Viewport is set. The view and frustum are
     /// rebuilt every Update from position, yaw and pitch.
     /// </summary>
     public class Camera : GameComponent
@@ -70,8 +70,7 @@ namespace XELibrary
             Matrix.CreatePerspectiveFieldOfView(MathHelper.PiOver4, aspectRatio, 1.0f, 15000.0f, out projection);
 
             Matrix.CreateLookAt(ref cameraPosition, ref cameraTarget, ref cameraUpVector, out view);
-            // The frustum is only rebuilt here, so it matches the view at initialisation or at the
-            // last Viewport assignment.
+            // Update keeps the frustum in step with each new view.
             boundingFrustrum = new BoundingFrustum(view * projection);            
         }
 
@@ -179,6 +178,7 @@ namespace XELibrary
             // has length 1.
             Vector3.Add(ref cameraPosition, ref transformedReference, out cameraTarget);
             Matrix.CreateLookAt(ref cameraPosition, ref cameraTarget, ref cameraUpVector, out view);
+            boundingFrustrum.Matrix = view * projection;
 
             base.Update(gameTime);
         }

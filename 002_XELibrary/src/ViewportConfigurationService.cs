@@ -247,13 +247,15 @@ namespace XELibrary
             
             int separatorViewportX = 0;
             int separatorViewportY = 0;
+            int separatorViewportWidth = VIEWPORT_SEPARATOR_WIDTH;
+            int separatorViewportHeight = VIEWPORT_SEPARATOR_WIDTH;
 
                 // user wants horizontal split screens
                 if (viewportSplitType == ViewportSplitType.HORIZONTAL)
                 {
                     viewportWidth = screenWidth;
                     // At 720 high: each viewport is 359 rows, player two starts at y = 361, and
-                    // the separator starts at y = 360.
+                    // the separator is the one row at y = 360.
                     viewportHeight = screenHeight / 2 - VIEWPORT_SEPARATOR_WIDTH;
 
                     // Second viewport begins at bottom of first viewport and a bit more for the separator
@@ -262,11 +264,12 @@ namespace XELibrary
 
                     separatorViewportX = 0;
                     separatorViewportY = viewportHeight + VIEWPORT_SEPARATOR_WIDTH;
+                    separatorViewportWidth = screenWidth;
                 }
                 else
                 {
                     // At 1280 wide: each viewport is 639 columns, player two starts at x = 641,
-                    // and the separator starts at x = 640.
+                    // and the separator is the one column at x = 640.
                     viewportWidth = screenWidth / 2 - VIEWPORT_SEPARATOR_WIDTH;
                     viewportHeight = screenHeight;
 
@@ -276,6 +279,7 @@ namespace XELibrary
 
                     separatorViewportX = viewportWidth + VIEWPORT_SEPARATOR_WIDTH;
                     separatorViewportY = 0;
+                    separatorViewportHeight = screenHeight;
                 }
 
             Viewport viewport;
@@ -286,7 +290,7 @@ namespace XELibrary
             viewports.Add(PlayerIndex.Two, viewport);
 
             // Need separator viewport for the 2 player split screen display
-            ConfigureViewport(out viewport, separatorViewportX, separatorViewportY, viewportWidth, viewportHeight);
+            ConfigureViewport(out viewport, separatorViewportX, separatorViewportY, separatorViewportWidth, separatorViewportHeight);
             separatorViewports.Add(viewport);
         }
 
@@ -304,6 +308,10 @@ namespace XELibrary
 
         private void CreateSeparatorViewportsAroundSingleViewport(int viewportWidth, int viewportHeight)
         {
+            // A viewport that fills the screen leaves nothing to separate.
+            if (viewportWidth == defaultViewport.Width && viewportHeight == defaultViewport.Height)
+                return;
+
             // A side fully covered by the viewport gets a full-length bar. A 960x720 viewport on
             // 1280x720 gives bars 160 wide at x = 0 and x = 1120.
             int separatorViewportWidthOne = viewportWidth == defaultViewport.Width ? 
