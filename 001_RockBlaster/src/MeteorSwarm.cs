@@ -36,8 +36,8 @@ namespace RockBlaster
 
             // Configure the XELibrary with the following optimum
             // screen resolution
-            this.graphics.PreferredBackBufferWidth = 1280;
-            this.graphics.PreferredBackBufferHeight = 720;
+            this.graphics.PreferredBackBufferWidth = GameConstants.TARGET_DISPLAY_WIDTH;
+            this.graphics.PreferredBackBufferHeight = GameConstants.TARGET_DISPLAY_HEIGHT;
 
             // Applies the preferred 1280 by 720 back buffer before content loads.
             this.graphics.ApplyChanges();

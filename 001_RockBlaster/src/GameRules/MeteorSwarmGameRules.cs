@@ -275,7 +275,7 @@ namespace RockBlaster.GameRules
             BonusTimeInSeconds = Level > 1 ? (Level - 1) * 5 : 0;
             
             // Always start with 30 seconds then add extra bonus.
-            int newWaveTime = 30 + BonusTimeInSeconds;
+            int newWaveTime = TIME_BETWEEN_ASTEROID_SPAWN.Seconds + BonusTimeInSeconds;
             
             return new TimeSpan(0, 0, newWaveTime);
         }

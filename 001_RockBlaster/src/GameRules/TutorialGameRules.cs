@@ -94,7 +94,7 @@ namespace RockBlaster.GameRules
         /// Construct a new tutorial mode game rules.
         /// </summary>
         public TutorialGameRules(ref IHighScoreService highScoreService) : 
-            base(new HighScoreTable("Tutorial", 1), "", NUMBER_OF_LIVES)
+            base(new HighScoreTable(GameConstants.TUTORIAL_MODE_NAME, 1), "", NUMBER_OF_LIVES)
         {
             // Order of play is Controls, MeteorSwarmMode, SurvivalMode, ClassicMode;
             // SwitchToNextTutorialMode is the only thing that moves the stage on.

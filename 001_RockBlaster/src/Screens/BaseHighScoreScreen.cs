@@ -123,7 +123,7 @@ namespace RockBlaster.Screens
             float nameHeight = HighScoreFont.MeasureString("Hello").Y;
 
             // Space the entire block of scores across the title safe area.
-            float blockOfScoresHeight = 10 * (nameHeight*fontScale + 10);
+            float blockOfScoresHeight = NumberOfScoresPerScreen * (nameHeight*fontScale + 10);
 
             float firstScorePosition = TitleSafeArea.Y + (int)((TitleSafeArea.Height - blockOfScoresHeight) / 2);
 

@@ -184,10 +184,10 @@ namespace RockBlaster.Screens
             spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.NonPremultiplied);
 
             // Draw current background, fading in with the current opacity.
-            spriteBatch.Draw(upsellScreensArray[currentUpsellScreen], new Rectangle(0, 0, 1280, 720), null, secondaryUpsellScreenColor, 0.0f, Vector2.Zero, SpriteEffects.None, 1.0f);
+            spriteBatch.Draw(upsellScreensArray[currentUpsellScreen], new Rectangle(0, 0, GameConstants.TARGET_DISPLAY_WIDTH, GameConstants.TARGET_DISPLAY_HEIGHT), null, secondaryUpsellScreenColor, 0.0f, Vector2.Zero, SpriteEffects.None, 1.0f);
 
             // Draw previous background at full strength.
-            spriteBatch.Draw(upsellScreensArray[previousUpsellScreen], new Rectangle(0, 0, 1280, 720), null, mainColor, 0.0f, Vector2.Zero, SpriteEffects.None, 1.0f);
+            spriteBatch.Draw(upsellScreensArray[previousUpsellScreen], new Rectangle(0, 0, GameConstants.TARGET_DISPLAY_WIDTH, GameConstants.TARGET_DISPLAY_HEIGHT), null, mainColor, 0.0f, Vector2.Zero, SpriteEffects.None, 1.0f);
             spriteBatch.Draw(upsellHeading, upsellHeadingCentre, null, mainColor, 0.0f, Vector2.Zero, 1.0f, SpriteEffects.None, 0.0f);
             spriteBatch.Draw(upsellSurvivalText, upsellSurvivalTextLeft, null, mainColor, 0.0f, Vector2.Zero, 1.0f, SpriteEffects.None, 0.0f);
             spriteBatch.Draw(upsellHighScoresText, upsellHighScoresTextBottom, null, mainColor, 0.0f, Vector2.Zero, 1.0f, SpriteEffects.None, 0.0f);
