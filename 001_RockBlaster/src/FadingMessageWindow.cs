@@ -160,9 +160,9 @@ namespace RockBlaster
                     float opacityScalingFactor =
                         (float)(remainingDisplayTime.TotalSeconds / HINT_BOX_FADE_TIME.TotalSeconds);
 
-                    currentHintBoxOpacity = (float)(HINT_BOX_OPACITY * opacityScalingFactor);
-                    currentHintTextOpacity = (float)(HINT_TEXT_OPACITY * opacityScalingFactor);
-                    currentHintTextShadowOpacity = (float)(HINT_TEXT_SHADOW_OPACITY * opacityScalingFactor);
+                    currentHintBoxOpacity = HINT_BOX_OPACITY * opacityScalingFactor;
+                    currentHintTextOpacity = HINT_TEXT_OPACITY * opacityScalingFactor;
+                    currentHintTextShadowOpacity = HINT_TEXT_SHADOW_OPACITY * opacityScalingFactor;
 
                     hintBoxColor = new Color(Color.White, currentHintBoxOpacity);
                     hintTextColor = new Color(Color.White, currentHintTextOpacity);

@@ -169,7 +169,7 @@ namespace RockBlaster
         /// <summary>
         /// Color for rendering the drop shadow on text.
         /// </summary>
-        public static readonly Color TEXT_SHADOW_COLOR = new Color((byte)0x00, (byte)0x00, (byte)0xc0, (byte)128);
+        public static readonly Color TEXT_SHADOW_COLOR = new Color(0x00, 0x00, 0xc0, 128);
         
         #endregion // Menu dynamics
 

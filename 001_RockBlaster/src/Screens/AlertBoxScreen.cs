@@ -268,7 +268,7 @@ namespace RockBlaster.Screens
             Color foreground = new Color(255, 255, 255, TransitionAlpha);
             // The shadow uses half the transition alpha, so it fades in and out together with the
             // text.
-            Color shadow = new Color(GameConstants.TEXT_SHADOW_COLOR, (byte)(TransitionAlpha / 2));
+            Color shadow = new Color(GameConstants.TEXT_SHADOW_COLOR, TransitionAlpha / 2);
 
             // Darken down any other screens that were drawn beneath the popup.
             ScreenManager.FadeBackBufferToBlack(TransitionAlpha * 2 / 3);
@@ -284,7 +284,7 @@ namespace RockBlaster.Screens
             // the usage line.
             messageHeight = AlertBoxScreen.vPad + (int)this.contentTextHeight + AlertBoxScreen.vPad + (int)this.usageTextElement.StringHeight();
             // This centres the box vertically in the default viewport, not in the title-safe area.
-            messageY = (int)(defaultViewport.Height / 2) - messageHeight / 2;
+            messageY = defaultViewport.Height / 2 - messageHeight / 2;
 
             Rectangle messageBounds;
             Vector2 usageTextElementPosition;
@@ -292,8 +292,8 @@ namespace RockBlaster.Screens
 
             messageBounds = new Rectangle(messageX, messageY, messageWidth, messageHeight);
             usageTextElementPosition = new Vector2(
-                (float)this.usageTextElementHorizontalPosition,
-                (float)(messageY + (AlertBoxScreen.vPad * 2) + (int)this.contentTextHeight));
+                this.usageTextElementHorizontalPosition,
+                messageY + (AlertBoxScreen.vPad * 2) + (int)this.contentTextHeight);
             usageTextElementShadowPosition = Vector2.Add(usageTextElementPosition, GameConstants.TEXT_SHADOW_OFFSET_VECTOR);
 
             // Fade the popup alpha during transitions.
@@ -303,8 +303,8 @@ namespace RockBlaster.Screens
             for ( int x = 0 ; x < this.messageTextElements.Count ; x++ )
             {
                 messageTextPosition = new Vector2(
-                    (float)this.messageTextElementHorizontalPositions[x],
-                    (float)((int)(messageY + AlertBoxScreen.vPad + messageTextDisplayOffset)));
+                    this.messageTextElementHorizontalPositions[x],
+                    (int)(messageY + AlertBoxScreen.vPad + messageTextDisplayOffset));
                 messageTextShadowPosition = Vector2.Add(messageTextPosition, GameConstants.TEXT_SHADOW_OFFSET_VECTOR);
 
                 // The shadow is drawn first so the foreground text covers it. The offset places

@@ -131,7 +131,7 @@ namespace RockBlaster.Screens
 
             Vector2 shadowScorePosition;
 
-            Color shadowColor = new Color(GameConstants.TEXT_SHADOW_COLOR, (byte)(TransitionAlpha / 2));
+            Color shadowColor = new Color(GameConstants.TEXT_SHADOW_COLOR, TransitionAlpha / 2);
             Color scoreColor;
 
             string rank;

@@ -230,8 +230,8 @@ namespace RockBlaster.Screens
             SpriteFont font = ScreenManager.DefaultTitleFont;
             SpriteFont bigFont = ScreenManager.DefaultTextFont;
 
-            Color normalColor = new Color((byte)192, (byte)192, (byte)192, TransitionAlpha);
-            Color shadowColor = new Color(GameConstants.TEXT_SHADOW_COLOR, (byte)(TransitionAlpha / 2));
+            Color normalColor = new Color(192, 192, 192, TransitionAlpha);
+            Color shadowColor = new Color(GameConstants.TEXT_SHADOW_COLOR, TransitionAlpha / 2);
 
             // Make the header slide into place during transitions, using a
             // power curve to make things look more interesting (this makes

@@ -134,11 +134,11 @@ namespace RockBlaster.Screens
             {
                 if (position == savedHighScorePosition)
                 {
-                    return new Color((byte)255, (byte)255, (byte)0, TransitionAlpha);
+                    return new Color(255, 255, 0, TransitionAlpha);
                 }
             }
 
-            return new Color((byte)255, (byte)255, (byte)255, TransitionAlpha);
+            return new Color(255, 255, 255, TransitionAlpha);
         }
     }
 }

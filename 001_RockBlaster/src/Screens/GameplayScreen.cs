@@ -219,14 +219,14 @@ namespace RockBlaster.Screens
             backdropScaleFactor.Y = (float)camera.Viewport.Height / (float)backdropTexture.Height;
 
             // create top left and bottom right 3D points near the far end of the depth range and unproject them, building the playfield bounds
-            Vector3 nearSourceTopLeft = new Vector3((float)viewport.X, (float)viewport.Y, 0.999965f);
+            Vector3 nearSourceTopLeft = new Vector3(viewport.X, viewport.Y, 0.999965f);
             // Unprojecting the viewport corners at a depth near the far plane gives the
             // world-space rectangle visible at that depth. This becomes the playfield used for
             // wrapping and hit filtering.
-            Vector3 nearSourceBottomRight = new Vector3((float)(viewport.X + viewport.Width), (float)(viewport.Y + viewport.Height), 0.999965f);
+            Vector3 nearSourceBottomRight = new Vector3(viewport.X + viewport.Width, viewport.Y + viewport.Height, 0.999965f);
 
-            Vector3 topLeftNear = camera.Viewport.Unproject((Vector3)nearSourceTopLeft, camera.Projection, camera.View, Matrix.Identity);
-            Vector3 bottomRightNear = camera.Viewport.Unproject((Vector3)nearSourceBottomRight, camera.Projection, camera.View, Matrix.Identity);
+            Vector3 topLeftNear = camera.Viewport.Unproject(nearSourceTopLeft, camera.Projection, camera.View, Matrix.Identity);
+            Vector3 bottomRightNear = camera.Viewport.Unproject(nearSourceBottomRight, camera.Projection, camera.View, Matrix.Identity);
 
             BoundsRectangle boundsPlayfield = new BoundsRectangle();
             boundsPlayfield.top = topLeftNear.Y;

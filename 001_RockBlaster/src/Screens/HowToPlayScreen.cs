@@ -90,15 +90,15 @@ namespace RockBlaster.Screens
         {
             // Fade the background to black
             ScreenManager.FadeBackBufferToBlack(
-                (byte)(TransitionAlpha * 2 / 3));
+                TransitionAlpha * 2 / 3);
 
             base.Draw(gameTime);
 
             // Draw our instruction graphics
             Color textColor = new Color(
-                (byte)(255),
-                (byte)(255),
-                (byte)(255), TransitionAlpha);
+                255,
+                255,
+                255, TransitionAlpha);
 
             spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 

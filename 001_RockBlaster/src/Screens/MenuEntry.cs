@@ -144,7 +144,7 @@ namespace RockBlaster.Screens
             Color selectionColor = Color.Lerp(new Color(192, 192, 192), Color.Yellow, selectionFade);
 
             Color color = new Color(selectionColor.R, selectionColor.G, selectionColor.B, screen.TransitionAlpha);
-            Color shadowColor = new Color(GameConstants.TEXT_SHADOW_COLOR, (byte)(screen.TransitionAlpha / 2));
+            Color shadowColor = new Color(GameConstants.TEXT_SHADOW_COLOR, screen.TransitionAlpha / 2);
 
             spriteBatch.DrawString(font, Text, Vector2.Add(position, GameConstants.TEXT_SHADOW_OFFSET_VECTOR),
                 shadowColor, 0, Vector2.Zero, scale, SpriteEffects.None, 0);

@@ -308,7 +308,7 @@ namespace RockBlaster.Screens
             
             Vector2 firstMenuEntryPosition = new Vector2();
             firstMenuEntryPosition.X = titleSafeArea.X;
-            firstMenuEntryPosition.Y = titleSafeArea.Y + (float)((titleSafeArea.Height - totalMenuHeight) / 2.0f);
+            firstMenuEntryPosition.Y = titleSafeArea.Y + (titleSafeArea.Height - totalMenuHeight) / 2.0f;
             
             
             //
@@ -349,10 +349,10 @@ namespace RockBlaster.Screens
             //
             Color headerColor = new Color( 192, 192, 192, TransitionAlpha);
             // Shadow alpha is half the header alpha so it fades together with the text.
-            Color shadowColor = new Color( GameConstants.TEXT_SHADOW_COLOR, (byte)(TransitionAlpha / 2));
+            Color shadowColor = new Color( GameConstants.TEXT_SHADOW_COLOR, TransitionAlpha / 2);
 
             // The title moves the opposite way to the entries, rising as they slide.
-            menuTitleLocation.Y = (float)titleSafeArea.Y - transitionOffset;
+            menuTitleLocation.Y = titleSafeArea.Y - transitionOffset;
                 
             //Draw shadow first
             menuTitleShadow = Vector2.Add(menuTitleLocation, GameConstants.TEXT_SHADOW_OFFSET_VECTOR);

@@ -169,7 +169,7 @@ namespace RockBlaster.Screens
             Color mainColor = new Color(255, 255, 255, TransitionAlpha);
             // The fade alpha is scaled by the screen transition, so 255 transition and 128 opacity
             // give about 127.
-            Color secondaryUpsellScreenColor = new Color((byte)255, (byte)255, (byte)255, (byte)(((float)TransitionAlpha * currentUpsellScreenOpacity) / 256f));
+            Color secondaryUpsellScreenColor = new Color((byte)255, (byte)255, (byte)255, (byte)((TransitionAlpha * currentUpsellScreenOpacity) / 256f));
             Vector2 upsellHeadingCentre = Utility.GetTexturePositionFor(TitleSafeArea, upsellHeading, TextAnchor.TopCenter, 1.0f);
             Vector2 upsellSurvivalTextLeft = Utility.GetTexturePositionFor(TitleSafeArea, upsellSurvivalText, TextAnchor.Left, 1.0f);
             Vector2 upsellHighScoresTextBottom = Utility.GetTexturePositionFor(TitleSafeArea, upsellHighScoresText, TextAnchor.BottomCenter, 1.0f);

@@ -160,8 +160,8 @@ namespace RockBlaster.Screens
 
             base.Draw(gameTime);
 
-            Color normalColor = new Color((byte)255, (byte)255, (byte)255, TransitionAlpha);
-            Color changingColor = new Color((byte)255, (byte)255, (byte)0, TransitionAlpha);
+            Color normalColor = new Color(255, 255, 255, TransitionAlpha);
+            Color changingColor = new Color(255, 255, 0, TransitionAlpha);
 
             Vector2 displayStartPosition = TitleSafeArea.GetPixelAlignedFontPositionFor(enteredTextFont, 
                 fullTextDisplayString, TextAnchor.Left);
