@@ -55,8 +55,8 @@ namespace RockBlaster
                 try
                 {
                     fileStream = new FileStream(filePath, FileMode.Create);
-                    XmlSerializer x = new XmlSerializer(typeof(GameConfiguration));
-                    x.Serialize(fileStream, this.GameConfiguration);
+                    XmlSerializer serializer = new XmlSerializer(typeof(GameConfiguration));
+                    serializer.Serialize(fileStream, this.GameConfiguration);
                 }
                 finally
                 {
@@ -105,8 +105,8 @@ namespace RockBlaster
 
                     try
                     {
-                        XmlSerializer x = new XmlSerializer(typeof(GameConfiguration));
-                        this.GameConfiguration = (GameConfiguration)x.Deserialize(fileStream);
+                        XmlSerializer serializer = new XmlSerializer(typeof(GameConfiguration));
+                        this.GameConfiguration = (GameConfiguration)serializer.Deserialize(fileStream);
                     }
                     catch (InvalidOperationException)
                     {

@@ -45,8 +45,8 @@ namespace RockBlaster
                 try
                 {
                     fileStream = new FileStream(filePath, FileMode.Create);
-                    XmlSerializer x = new XmlSerializer(typeof(HighScoreCollection));
-                    x.Serialize(fileStream, this.LocalHighScoreCollection);
+                    XmlSerializer serializer = new XmlSerializer(typeof(HighScoreCollection));
+                    serializer.Serialize(fileStream, this.LocalHighScoreCollection);
 
                     fileSaved = true;
 
@@ -125,8 +125,8 @@ namespace RockBlaster
 
                     try
                     {
-                        XmlSerializer x = new XmlSerializer(typeof(HighScoreCollection));
-                        this.LocalHighScoreCollection = (HighScoreCollection)x.Deserialize(fileStream);
+                        XmlSerializer serializer = new XmlSerializer(typeof(HighScoreCollection));
+                        this.LocalHighScoreCollection = (HighScoreCollection)serializer.Deserialize(fileStream);
                         fileStream.Flush();
                     }
                     catch

@@ -452,14 +452,14 @@ namespace RockBlaster
         {
             this.thrustCumulativeScalar = 0.0f;
             this.thrustVector = Vector3.Zero;
-            Vector3 culmThrust = Vector3.Zero;
+            Vector3 deceleratedVelocity = Vector3.Zero;
 
             // Apply sapping effect on thrust so ship "rolls" to a stop
             float thrustDecay = GameConstants.PLAYER_VELOCITY_DECAY * timeDelta;
 
-            MathUtilities.RescaleVector(1.0f - thrustDecay, playerGameObject.Velocity, ref culmThrust);
+            MathUtilities.RescaleVector(1.0f - thrustDecay, playerGameObject.Velocity, ref deceleratedVelocity);
 
-            playerGameObject.Velocity = culmThrust;
+            playerGameObject.Velocity = deceleratedVelocity;
         }
 
         /// <summary>

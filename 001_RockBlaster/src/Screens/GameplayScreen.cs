@@ -350,10 +350,8 @@ namespace RockBlaster.Screens
                                 // HandleInput and applied only while the player is alive.
                                 if (firePressed && gameRules.IsPlayerFiringAllowed)
                                 {
-                                    // This local shadows the player field, so it refers to the
-                                    // ship's game object, not the Player.
-                                    GameObject player = this.player.PlayerGameObject;
-                                    bulletManager.FireBullet(player.Location, player.Velocity, player.Yaw, player.Pitch, player.Roll);
+                                    GameObject playerGameObject = player.PlayerGameObject;
+                                    bulletManager.FireBullet(playerGameObject.Location, playerGameObject.Velocity, playerGameObject.Yaw, playerGameObject.Pitch, playerGameObject.Roll);
                                 }
 
                                 if (hyperspacePressed)
@@ -598,7 +596,7 @@ namespace RockBlaster.Screens
         private void CheckForCollisionsBetweenPlayerAndAsteroids(
             Player playerToTest, GameObject[] asteroids)
         {
-            GameObject player = playerToTest.PlayerGameObject;
+            GameObject playerGameObject = playerToTest.PlayerGameObject;
 
             for (int asteroidIndex = 0; asteroidIndex < asteroids.Length; asteroidIndex++)
             {
@@ -607,7 +605,7 @@ namespace RockBlaster.Screens
                 // This inverts the bullet test: the asteroid's path is swept against the player's
                 // sphere. Unlike the bullet loop, asteroid slots are not null-checked here.
                 Ray asteroidMovementRay = asteroid.MovementRay;
-                float? intersection = player.BoundingSphere.Intersects(asteroidMovementRay);
+                float? intersection = playerGameObject.BoundingSphere.Intersects(asteroidMovementRay);
 
                 if (intersection.HasValue && intersection.Value <= asteroid.Velocity.Length())
                 {
@@ -627,7 +625,7 @@ namespace RockBlaster.Screens
                     // in the unlikely case that there is no intersection with the asteroid's movement ray
                     // using the sphere of projected movement along its path, do a final check where the asteroid and player
                     // have a direct collision
-                    if (player.BoundingSphere.Intersects(asteroid.BoundingSphere))
+                    if (playerGameObject.BoundingSphere.Intersects(asteroid.BoundingSphere))
                     {
                         gameRules.KillPlayer();
                         break;
@@ -655,11 +653,11 @@ namespace RockBlaster.Screens
             // Separator viewports are cleared first, so the gaps outside the play viewport are
             // black. Clearing the camera viewport afterwards makes sure the play area starts from
             // black.
-            List<Viewport> viewportstoDivide = viewportConfigurationService.GetViewportSeparators();
+            List<Viewport> separatorViewports = viewportConfigurationService.GetViewportSeparators();
 
-            for (int i = 0; i < viewportstoDivide.Count; i++)
+            for (int i = 0; i < separatorViewports.Count; i++)
             {
-                ScreenManager.Game.GraphicsDevice.Viewport = viewportstoDivide[i];
+                ScreenManager.Game.GraphicsDevice.Viewport = separatorViewports[i];
                 ScreenManager.Game.GraphicsDevice.Clear(Color.Black);
             }
 

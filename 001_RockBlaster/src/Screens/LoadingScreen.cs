@@ -128,7 +128,7 @@ namespace RockBlaster.Screens
             {
                 ScreenManager.Game.GraphicsDevice.Clear(Color.Black);
 
-                string LOADING_MESSAGE = UIScreenStrings.LoadingMessage;
+                string loadingMessage = UIScreenStrings.LoadingMessage;
 
                 // Alpha follows the transition, so the text fades in with the screen.
                 loadingTextColour = new Color(255, 255, 255, TransitionAlpha);
@@ -137,11 +137,11 @@ namespace RockBlaster.Screens
                 Rectangle safeArea = Utility.GetTitleSafeArea(viewport);
 
                 loadingTextPosition = Utility.GetFontPositionFor(safeArea, 
-                    ScreenManager.DefaultTitleFont, LOADING_MESSAGE, TextAnchor.Center);
+                    ScreenManager.DefaultTitleFont, loadingMessage, TextAnchor.Center);
                 
                 ScreenManager.SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                 ScreenManager.SpriteBatch.DrawString(ScreenManager.DefaultTitleFont, 
-                    LOADING_MESSAGE, loadingTextPosition, loadingTextColour);
+                    loadingMessage, loadingTextPosition, loadingTextColour);
                 ScreenManager.SpriteBatch.End();
             }
         }
