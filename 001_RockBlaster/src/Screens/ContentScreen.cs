@@ -228,7 +228,6 @@ namespace RockBlaster.Screens
         {
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
             SpriteFont font = ScreenManager.DefaultTitleFont;
-            SpriteFont bigFont = ScreenManager.DefaultTextFont;
 
             Color normalColor = new Color(192, 192, 192, TransitionAlpha);
             Color shadowColor = new Color(GameConstants.TEXT_SHADOW_COLOR, TransitionAlpha / 2);

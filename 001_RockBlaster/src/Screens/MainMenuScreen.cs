@@ -317,9 +317,7 @@ namespace RockBlaster.Screens
         /// </summary>
         private string GetGamerTagForSignedInPlayer()
         {
-            string gamerTag = "";
-
-            return gamerTag;
+            return "";
         }
 
         #endregion
