@@ -196,40 +196,40 @@ namespace XELibrary
                 // Quad layout: at 1280x720 each viewport is 639x359, and the second column and row
                 // start at 641 and 361. Any count other than 1, 2 or 4, including 0 and values
                 // above 4, yields three viewports. This branch adds no separator viewports.
-                int spareScreenWidth = screenWidth / 2 - VIEWPORT_SEPARATOR_WIDTH;
-                int spareScreenHeight = screenHeight / 2 - VIEWPORT_SEPARATOR_WIDTH;
+                int viewportWidth = screenWidth / 2 - VIEWPORT_SEPARATOR_WIDTH;
+                int viewportHeight = screenHeight / 2 - VIEWPORT_SEPARATOR_WIDTH;
                 int topLeftViewportX = 0;
                 int topLeftViewportY = 0;
                 
                 // Create top left viewport
                 ConfigureViewport(out viewport, topLeftViewportX, topLeftViewportY, 
-                    spareScreenWidth, spareScreenHeight);
+                    viewportWidth, viewportHeight);
 
                 viewports.Add(PlayerIndex.One, viewport);
-                topLeftViewportX = spareScreenWidth + 2 * VIEWPORT_SEPARATOR_WIDTH;
+                topLeftViewportX = viewportWidth + 2 * VIEWPORT_SEPARATOR_WIDTH;
 
                 // Create top right viewport
                 ConfigureViewport(out viewport, topLeftViewportX, topLeftViewportY, 
-                    spareScreenWidth, spareScreenHeight);
+                    viewportWidth, viewportHeight);
                 
                 viewports.Add(PlayerIndex.Two, viewport);
                 topLeftViewportX = 0;
-                topLeftViewportY = spareScreenHeight + 2 * VIEWPORT_SEPARATOR_WIDTH;
+                topLeftViewportY = viewportHeight + 2 * VIEWPORT_SEPARATOR_WIDTH;
                 
                 // Create bottom left viewport
                 ConfigureViewport(out viewport, topLeftViewportX, topLeftViewportY, 
-                    spareScreenWidth, spareScreenHeight);
+                    viewportWidth, viewportHeight);
                 
                 viewports.Add(PlayerIndex.Three, viewport);
                 
                 if (numberOfPlayerViewports == 4)
                 {
-                    topLeftViewportX = spareScreenWidth + 2 * VIEWPORT_SEPARATOR_WIDTH;
-                    topLeftViewportY = spareScreenHeight + 2 * VIEWPORT_SEPARATOR_WIDTH;
+                    topLeftViewportX = viewportWidth + 2 * VIEWPORT_SEPARATOR_WIDTH;
+                    topLeftViewportY = viewportHeight + 2 * VIEWPORT_SEPARATOR_WIDTH;
 
                     // Create bottom right viewport
                     ConfigureViewport(out viewport, topLeftViewportX, topLeftViewportY, 
-                        spareScreenWidth, spareScreenHeight);                    
+                        viewportWidth, viewportHeight);                    
                     viewports.Add(PlayerIndex.Four, viewport);
                 }
             }
@@ -242,7 +242,7 @@ namespace XELibrary
             int viewportHeight;
             int player1ViewportX = 0;
             int player1ViewportY = 0;
-            int secondPlayer2ViewportX = 0;
+            int player2ViewportX = 0;
             int player2ViewportY = 0;
             
             int separatorViewportX = 0;
@@ -259,7 +259,7 @@ namespace XELibrary
                     viewportHeight = screenHeight / 2 - VIEWPORT_SEPARATOR_WIDTH;
 
                     // Second viewport begins at bottom of first viewport and a bit more for the separator
-                    secondPlayer2ViewportX = 0;
+                    player2ViewportX = 0;
                     player2ViewportY = viewportHeight + 2 * VIEWPORT_SEPARATOR_WIDTH;
 
                     separatorViewportX = 0;
@@ -274,7 +274,7 @@ namespace XELibrary
                     viewportHeight = screenHeight;
 
                     // Second viewport begins at side of first viewport and a bit more for the separator
-                    secondPlayer2ViewportX = viewportWidth + 2 * VIEWPORT_SEPARATOR_WIDTH;
+                    player2ViewportX = viewportWidth + 2 * VIEWPORT_SEPARATOR_WIDTH;
                     player2ViewportY = 0;
 
                     separatorViewportX = viewportWidth + VIEWPORT_SEPARATOR_WIDTH;
@@ -286,7 +286,7 @@ namespace XELibrary
             ConfigureViewport(out viewport, player1ViewportX, player1ViewportY, viewportWidth, viewportHeight);
             viewports.Add(PlayerIndex.One, viewport);
 
-            ConfigureViewport(out viewport, secondPlayer2ViewportX, player2ViewportY, viewportWidth, viewportHeight);
+            ConfigureViewport(out viewport, player2ViewportX, player2ViewportY, viewportWidth, viewportHeight);
             viewports.Add(PlayerIndex.Two, viewport);
 
             // Need separator viewport for the 2 player split screen display
@@ -321,19 +321,19 @@ namespace XELibrary
                 defaultViewport.Height : (defaultViewport.Height - viewportHeight) / 2;
             
             int separatorViewportXOne = 0;
-            int separatorViewportXYOne = 0;                                         
+            int separatorViewportYOne = 0;                                         
 
             // The second bar starts at the screen size minus the first bar's size. With 1280x960
             // on 1280x1024 the bars are 32 high, at y = 0 and y = 992.
-            int separatorViewportWidthTwo = defaultViewport.Width - separatorViewportWidthOne;
-            int separatorViewportHeightTwo = defaultViewport.Height - separatorViewportHeightOne;
+            int separatorViewportXTwo = defaultViewport.Width - separatorViewportWidthOne;
+            int separatorViewportYTwo = defaultViewport.Height - separatorViewportHeightOne;
 
             Viewport viewport;
-            ConfigureViewport(out viewport, separatorViewportXOne, separatorViewportXYOne, 
+            ConfigureViewport(out viewport, separatorViewportXOne, separatorViewportYOne, 
                 separatorViewportWidthOne, separatorViewportHeightOne);
             separatorViewports.Add(viewport);
 
-            ConfigureViewport(out viewport, separatorViewportWidthTwo, separatorViewportHeightTwo, 
+            ConfigureViewport(out viewport, separatorViewportXTwo, separatorViewportYTwo, 
                 separatorViewportWidthOne, separatorViewportHeightOne);
             separatorViewports.Add(viewport);
         }
