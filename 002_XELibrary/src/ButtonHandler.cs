@@ -46,68 +46,66 @@ namespace XELibrary
     /// </summary>
     public bool WasButtonPressed(int playerIndex, ButtonType button)
     {
-      int i = playerIndex;
-
       switch (button)
       {
         case ButtonType.A:
           // True only on the frame the button goes from released to pressed, so holding it counts
           // once.
-          if (gamePadsState[i].Buttons.A == ButtonState.Pressed && previousGamePadsState[i].Buttons.A == ButtonState.Released)
+          if (gamePadsState[playerIndex].Buttons.A == ButtonState.Pressed && previousGamePadsState[playerIndex].Buttons.A == ButtonState.Released)
             return true;
           else
             return false;
 
         case ButtonType.B:
-          if (gamePadsState[i].Buttons.B == ButtonState.Pressed && previousGamePadsState[i].Buttons.B == ButtonState.Released)
+          if (gamePadsState[playerIndex].Buttons.B == ButtonState.Pressed && previousGamePadsState[playerIndex].Buttons.B == ButtonState.Released)
             return true;
           else
             return false;
 
         case ButtonType.X:
-          if (gamePadsState[i].Buttons.X == ButtonState.Pressed && previousGamePadsState[i].Buttons.X == ButtonState.Released)
+          if (gamePadsState[playerIndex].Buttons.X == ButtonState.Pressed && previousGamePadsState[playerIndex].Buttons.X == ButtonState.Released)
             return true;
           else
             return false;
 
         case ButtonType.Y:
-          if (gamePadsState[i].Buttons.Y == ButtonState.Pressed && previousGamePadsState[i].Buttons.Y == ButtonState.Released)
+          if (gamePadsState[playerIndex].Buttons.Y == ButtonState.Pressed && previousGamePadsState[playerIndex].Buttons.Y == ButtonState.Released)
             return true;
           else
             return false;
 
         case ButtonType.LeftShoulder:
-          if (gamePadsState[i].Buttons.LeftShoulder == ButtonState.Pressed && previousGamePadsState[i].Buttons.LeftShoulder == ButtonState.Released)
+          if (gamePadsState[playerIndex].Buttons.LeftShoulder == ButtonState.Pressed && previousGamePadsState[playerIndex].Buttons.LeftShoulder == ButtonState.Released)
             return true;
           else
             return false;
 
         case ButtonType.RightShoulder:
-          if (gamePadsState[i].Buttons.RightShoulder == ButtonState.Pressed && previousGamePadsState[i].Buttons.RightShoulder == ButtonState.Released)
+          if (gamePadsState[playerIndex].Buttons.RightShoulder == ButtonState.Pressed && previousGamePadsState[playerIndex].Buttons.RightShoulder == ButtonState.Released)
             return true;
           else
             return false;
 
         case ButtonType.LeftStick:
-          if (gamePadsState[i].Buttons.LeftStick == ButtonState.Pressed && previousGamePadsState[i].Buttons.LeftStick == ButtonState.Released)
+          if (gamePadsState[playerIndex].Buttons.LeftStick == ButtonState.Pressed && previousGamePadsState[playerIndex].Buttons.LeftStick == ButtonState.Released)
             return true;
           else
             return false;
 
         case ButtonType.RightStick:
-          if (gamePadsState[i].Buttons.RightStick == ButtonState.Pressed && previousGamePadsState[i].Buttons.RightStick == ButtonState.Released)
+          if (gamePadsState[playerIndex].Buttons.RightStick == ButtonState.Pressed && previousGamePadsState[playerIndex].Buttons.RightStick == ButtonState.Released)
             return true;
           else
             return false;
 
         case ButtonType.Back:
-          if (gamePadsState[i].Buttons.Back == ButtonState.Pressed && previousGamePadsState[i].Buttons.Back == ButtonState.Released)
+          if (gamePadsState[playerIndex].Buttons.Back == ButtonState.Pressed && previousGamePadsState[playerIndex].Buttons.Back == ButtonState.Released)
             return true;
           else
             return false;
 
         case ButtonType.Start:
-          if (gamePadsState[i].Buttons.Start == ButtonState.Pressed && previousGamePadsState[i].Buttons.Start == ButtonState.Released)
+          if (gamePadsState[playerIndex].Buttons.Start == ButtonState.Pressed && previousGamePadsState[playerIndex].Buttons.Start == ButtonState.Released)
             return true;
           else
             return false;

@@ -41,7 +41,7 @@ namespace XELibrary
 
     public float GetNextRandomNumber(float limit)
     {
-      return (float)GetNextRandomNumber(limit, 0.0f);
+      return GetNextRandomNumber(limit, 0.0f);
     }
 
     public float GetNextRandomNumber(float limit, float offset)
