@@ -4,7 +4,7 @@
 namespace XELibrary
 {
   /// <summary>
-  /// Play-area edges as plain floats; the shown code enforces no ordering between left/right or
+  /// Play-area edges as plain floats; nothing enforces an ordering between left/right or
   /// top/bottom.
   /// </summary>
   public struct BoundsRectangle
