@@ -5,6 +5,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Input;
 using RockBlaster;
 using RockBlaster.GameRules;
 using RockBlaster.Scores;
@@ -170,7 +171,9 @@ namespace MeteorSwarm.Tests
         }
 
         /// <summary>
-        /// Holds Enter for a few frames once the attract screen is active.
+        /// Holds Enter once the attract screen is active, for at least five frames and until the
+        /// game's keyboard state has read it down: a stalled frame makes MonoGame run several
+        /// Updates in one tick without reading the SDL events between them.
         /// </summary>
         private sealed class StartPresser
         {
@@ -191,8 +194,9 @@ namespace MeteorSwarm.Tests
                     this.pressedAt = this.frames;
                     Key(SdlKeyDown);
                 }
-                else if (this.pressedAt > 0 && this.frames == this.pressedAt + 5)
+                else if (this.pressedAt > 0 && this.frames >= this.pressedAt + 5 && Keyboard.GetState().IsKeyDown(Keys.Enter))
                 {
+                    this.pressedAt = 0;
                     Key(SdlKeyUp);
                 }
             }
