@@ -28,6 +28,13 @@ namespace MeteorSwarm.Tests
         private delegate int PushEvent(byte[] sdlEvent);
 
         /// <summary>
+        /// Every game the tests start, held so the collector never finalizes one: a finalized
+        /// game destroys its window off the game's thread, and the X error that follows ends the
+        /// test process.
+        /// </summary>
+        private static readonly List<Game> StartedGames = new List<Game>();
+
+        /// <summary>
         /// Runs the game as a player starts it: the loading screen, the attract screen, Enter as
         /// SDL delivers a key, the loading box and the main menu. A screen that throws ends Run
         /// with its exception.
@@ -152,6 +159,7 @@ namespace MeteorSwarm.Tests
                 // other tests.
                 RockBlaster.MeteorSwarm game = new RockBlaster.MeteorSwarm();
                 game.Components.Add(new Driver(game, step));
+                StartedGames.Add(game);
                 game.Run();
             }
             finally
