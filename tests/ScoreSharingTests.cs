@@ -16,7 +16,8 @@ namespace MeteorSwarm.Tests
         /// Two copies of the game's sharing service, as the start joins them: the trial keeps both
         /// offline; once paid, the first hosts a session, the second joins it, and a score the
         /// first submits lands in the second's table but not again in its own. A score submitted
-        /// before connecting waits for the session; a disconnect ends it at once.
+        /// before connecting waits for the session; a disconnect ends it at once. A connection is
+        /// under way from the call on, so the next screen's check starts no second one.
         /// </summary>
         [Fact]
         public void OnlyAPaidGameSharesAndASubmittedScoreReachesTheOtherPlayersTable()
@@ -39,6 +40,7 @@ namespace MeteorSwarm.Tests
             {
                 Assert.True(host.CanConnectToService(PlayerIndex.One));
                 host.ConnectToService();
+                Assert.True(host.ConnectingToService || host.ConnectedToService, "a screen that asks at once would start a second session");
                 WaitUntil(() => host.ConnectedToService && hostComponent.CurrentSession.SessionState == Microsoft.Xna.Framework.Net.NetworkSessionState.Playing);
                 guest.SubmitScore("Classic", new HighScoreEntry("GUEST", 888888, "9"));
                 guest.ConnectToService();

@@ -45,6 +45,9 @@ namespace RockBlaster.Scores
 
         public void ConnectToService()
         {
+            // Under way from the call on, so a screen that checks before the pool thread runs
+            // starts no second session.
+            this.scoreSharingComponent.EstablishingSession = true;
             ThreadPool.QueueUserWorkItem(new WaitCallback(FindOpenSessions), null);
         }
 

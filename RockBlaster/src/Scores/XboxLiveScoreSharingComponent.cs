@@ -93,7 +93,7 @@ namespace RockBlaster.Scores
         /// <summary>
         /// Gets and sets if the session is in the process of being established.
         /// </summary>
-        public bool EstablishingSession { get; private set; }
+        public bool EstablishingSession { get; set; }
 
         /// <summary>
         /// Gets and sets the delegate that will be used to process data
